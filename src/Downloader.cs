@@ -11,7 +11,7 @@ namespace SolraRix
     class Downloader
     {
         public static long bytesProcessed = 0;
-        private static string connectionString = "DefaultEndpointsProtocol=https;AccountName=examplestorage;AccountKey=<storage-account-key>;EndpointSuffix=core.windows.net";
+        private static string connectionString = Program.StorageConnectionString;
 
         /// <summary>
         /// Returns true when the build ends up recorded as present on this machine, whether fetched

@@ -259,9 +259,8 @@ namespace SolraRix
 							{
 								mainMenu.UpdateBackgroundText(deviceList[i].name + " is not authorized.  Is USB debugging enabled?");
 							}
-                            // This check runs even for a device that failed the checks above,
-                            // because it is an if and not part of the else-if chain.
-                            if (MobileDevice.HasUnit(deviceList[i].serial, build.PackageName))
+                            // Only a device that passed the checks above is looked at for the unit.
+                            else if (MobileDevice.HasUnit(deviceList[i].serial, build.PackageName))
 							{
 								mainMenu.UpdateBackgroundText("Uninstalling '" + unitInfo.Name + "' on " + deviceList[i].name);
 								string result = RegawMOD.Android.Adb.ExecuteAdbCommand(RegawMOD.Android.Adb.FormAdbCommand("-s " + deviceList[i].serial + " uninstall " + build.PackageName), false);

@@ -38,7 +38,7 @@ namespace SolraRix
         public bool GetStudentsOnLesson(TeacherInfo teacher)
         {
             try { 
-                var request = (HttpWebRequest)WebRequest.Create("https://lessons.example/api/lessonplans/" + ID.ToString() + "/students");
+                var request = (HttpWebRequest)WebRequest.Create(Program.LessonsApi + "/lessonplans/" + ID.ToString() + "/students");
                 request.Method = "GET";
                 request.ContentType = "application/json";
                 request.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -85,7 +85,7 @@ namespace SolraRix
         {
             try
             {
-                var request = (HttpWebRequest)WebRequest.Create("https://lessons.example/api/lessonplans/" + ID.ToString() + "/units");
+                var request = (HttpWebRequest)WebRequest.Create(Program.LessonsApi + "/lessonplans/" + ID.ToString() + "/units");
                 request.Method = "GET";
                 request.ContentType = "application/json";
                 request.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -134,7 +134,7 @@ namespace SolraRix
         {
             try
             {
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons.example/api/lessonplans/" + ID.ToString() + "/units/add");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsApi + "/lessonplans/" + ID.ToString() + "/units/add");
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Method = "POST";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -205,7 +205,7 @@ namespace SolraRix
         {
             try
             {
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons.example/api/lessonplans/" + ID.ToString() + "/units/remove");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsApi + "/lessonplans/" + ID.ToString() + "/units/remove");
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Method = "POST";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -269,7 +269,7 @@ namespace SolraRix
         {
             try
             {
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons.example/api/lessonplans/" + ID.ToString() + "/students/add");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsApi + "/lessonplans/" + ID.ToString() + "/students/add");
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Method = "POST";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -320,7 +320,7 @@ namespace SolraRix
         {
             try
             {
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons.example/api/lessonplans/" + ID.ToString() + "/students/remove");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsApi + "/lessonplans/" + ID.ToString() + "/students/remove");
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Method = "POST";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -374,7 +374,7 @@ namespace SolraRix
         {
             try
             {
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons.example/api/lessonplans/" + ID.ToString() + "/units/reorder");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsApi + "/lessonplans/" + ID.ToString() + "/units/reorder");
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Method = "POST";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);

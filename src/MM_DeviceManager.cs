@@ -330,7 +330,7 @@ namespace SolraRix
             SelectDevice();
         }
 
-        public void ChangeSecurity(String enable, String package, Label label, Setting setting, Setting newSet)
+        public void ChangeSecurity(String enable, String package, Label label, ref Setting setting, Setting newSet)
         {
             // Any serial, verb or package holding a shell metacharacter, quote, backslash or line
             // break stops the call before anything is sent to the headset. A null or empty value
@@ -339,12 +339,12 @@ namespace SolraRix
             {
                 return;
             }
-            // The headset counts as switched on only when the pm output contains "enabled". Any
-            // other output, including an error, leaves the label as it was.
-            if (RegawMOD.Android.Adb.ExecuteAdbCommand(RegawMOD.Android.Adb.FormAdbCommand("-s " + deviceInfo.serial + " shell pm " + enable + " " + package)).Contains("enabled"))
+            // The package's new state is taken only when pm reports one ("new state: enabled" or
+            // "new state: disabled-user"). Any other output, including an error, leaves the label as it was.
+            if (RegawMOD.Android.Adb.ExecuteAdbCommand(RegawMOD.Android.Adb.FormAdbCommand("-s " + deviceInfo.serial + " shell pm " + enable + " " + package)).Contains("new state: "))
             {
                 setting = newSet;
-                label.Text = "Status: On";
+                label.Text = newSet == Setting.On ? "Status: On" : "Status: Off";
             }
         }
 

@@ -566,9 +566,9 @@ namespace SolraRix
                 int macNum = updatedBuild.GetMachineCount();
                 int macMax = Account.accInfo.MaxMachines;
 
-                // For the build on screen, only the status and machine count are refreshed.
+                // For the build on screen, only the Status label and machine count are refreshed.
                 if(updatedBuild == mainMenu.build){
-                    MachineLabel.Text = mainMenu.status;
+                    Status.Text = mainMenu.status;
                     MachineCount.Text = macNum.ToString() + "/" + macMax.ToString() + " machine(s)";
                     if(macNum < macMax){
                         MachineCount.ForeColor = System.Drawing.Color.White;

@@ -15,10 +15,10 @@ namespace SolraRix
 	class Machine
 	{
         /// <summary>
-        /// The data folder sits at the root of the system drive, e.g. "C:" + "/" + "PelteVo
-        /// AppData/" gives "C:/PelteVo AppData/".
+        /// The data folder is the DataFolder setting when it is set; otherwise it sits at the root
+        /// of the system drive, e.g. "C:" + "/" + "PelteVo AppData/" gives "C:/PelteVo AppData/".
         /// </summary>
-        public static string appPath = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System)).Trim(new char[] { '\\' }) + "/" + @"PelteVo AppData/";
+        public static string appPath = Program.DataFolder != "" ? Program.DataFolder : Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System)).Trim(new char[] { '\\' }) + "/" + @"PelteVo AppData/";
         public static string apkPath = appPath + "Mobile" + "/";
         public static string pcPath = appPath + "PC" + "/";
         public static string imagePath = appPath + "Images" + "/";
@@ -83,9 +83,8 @@ namespace SolraRix
 			{
 				Console.WriteLine("Updating " + unitInfo.Name + " to 'Downloaded'");
 				UpdateUnit(build, "Downloaded", machine, "");
-				// The store gets "Downloaded" but the local record gets "Not Downloaded", so the
-				// two differ until the library is loaded again.
-				installation.Status = "Not Downloaded";
+				// The local record gets "Downloaded" too, so it matches the store.
+				installation.Status = "Downloaded";
 			}
 		}
 
@@ -175,7 +174,7 @@ namespace SolraRix
 			list.Add(d);
 			try
             {
-				var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://api.peltevo.example/api/v1/kvstore/alldownloads");
+				var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.PeltevoApi + "/kvstore/alldownloads");
 				httpWebRequest.Method = "POST";
 				httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 				httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.nexusToken);
@@ -208,7 +207,7 @@ namespace SolraRix
 		{
 			try
 			{
-				var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://api.peltevo.example/api/v1/kvstore/alldownloads");
+				var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.PeltevoApi + "/kvstore/alldownloads");
 				httpWebRequest.Method = "GET";
 				httpWebRequest.ContentType = "application/json";
 				httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.nexusToken);
@@ -236,7 +235,7 @@ namespace SolraRix
 		{
 			try
 			{
-				var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://api.peltevo.example/api/v1/kvstore/installs");
+				var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.PeltevoApi + "/kvstore/installs");
 				httpWebRequest.Method = "POST";
 				httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 				httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.nexusToken);

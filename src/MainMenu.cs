@@ -306,33 +306,33 @@ namespace SolraRix
             // Each On/Off pair sends "enable" or "disable-user" for one package name. The status
             // label and the matching deviceInfo field are passed along with the setting being
             // applied.
-            deviceManager.ChangeSecurity("enable", "com.oculus.socialplatform", FacebookStatus, deviceManager.deviceInfo.facebook, Setting.On);
+            deviceManager.ChangeSecurity("enable", "com.oculus.socialplatform", FacebookStatus, ref deviceManager.deviceInfo.facebook, Setting.On);
         }
 
         private void FacebookOff_Click(object sender, EventArgs e)
         {
-            deviceManager.ChangeSecurity("disable-user", "com.oculus.socialplatform", FacebookStatus, deviceManager.deviceInfo.facebook, Setting.Off);
+            deviceManager.ChangeSecurity("disable-user", "com.oculus.socialplatform", FacebookStatus, ref deviceManager.deviceInfo.facebook, Setting.Off);
         }
 
         private void OculusWebOn_Click(object sender, EventArgs e)
         {
-            deviceManager.ChangeSecurity("enable", "com.oculus.browser", OculusBrowserStatus, deviceManager.deviceInfo.browser, Setting.On);
+            deviceManager.ChangeSecurity("enable", "com.oculus.browser", OculusBrowserStatus, ref deviceManager.deviceInfo.browser, Setting.On);
         }
 
         private void OculusWebOff_Click(object sender, EventArgs e)
         {
-            deviceManager.ChangeSecurity("disable-user", "com.oculus.browser", OculusBrowserStatus, deviceManager.deviceInfo.browser, Setting.Off);
+            deviceManager.ChangeSecurity("disable-user", "com.oculus.browser", OculusBrowserStatus, ref deviceManager.deviceInfo.browser, Setting.Off);
         }
 
         private void OculusStoreOn_Click(object sender, EventArgs e)
         {
             // The store toggle acts on the downloads provider package, not on a store package.
-            deviceManager.ChangeSecurity("enable", "com.android.providers.downloads", OculusStoreStatus, deviceManager.deviceInfo.store, Setting.On);
+            deviceManager.ChangeSecurity("enable", "com.android.providers.downloads", OculusStoreStatus, ref deviceManager.deviceInfo.store, Setting.On);
         }
 
         private void OculusStoreOff_Click(object sender, EventArgs e)
         {
-            deviceManager.ChangeSecurity("disable-user", "com.android.providers.downloads", OculusStoreStatus, deviceManager.deviceInfo.store, Setting.Off);
+            deviceManager.ChangeSecurity("disable-user", "com.android.providers.downloads", OculusStoreStatus, ref deviceManager.deviceInfo.store, Setting.Off);
         }
 
         private void LessonPlanLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

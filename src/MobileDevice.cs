@@ -383,7 +383,7 @@ namespace SolraRix
             try
             {
                 //Get the data via JSON/REST
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://api.devicehub.example/api/v1/devices");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.DeviceHubApi + "/devices");
                 httpWebRequest.Method = "GET";
                 httpWebRequest.ContentType = "application/json";
                 // Every request depends on Account.nexusToken already being set by login.
@@ -445,7 +445,7 @@ namespace SolraRix
             try
             {
                 //Connect to the URL via post
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://api.devicehub.example/api/v1/devices/remove");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.DeviceHubApi + "/devices/remove");
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.nexusToken);
@@ -486,7 +486,7 @@ namespace SolraRix
             try
             {
                 //Connect to the URL via post
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://api.devicehub.example/api/v1/devices/register");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.DeviceHubApi + "/devices/register");
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.nexusToken);
@@ -528,7 +528,7 @@ namespace SolraRix
             try
             {
                 //Connect to the URL via post
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://api.devicehub.example/api/v1//devices/change-name");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.DeviceHubApi + "//devices/change-name");
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.nexusToken);

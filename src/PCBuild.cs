@@ -1,4 +1,3 @@
-using Manifest;
 using System.Web;
 using System.Windows.Forms;
 

@@ -24,7 +24,7 @@ namespace SolraRix {
                 }
 
                 mainMenu.UpdateBackgroundText("Playing '" + unitInfo.Name + "'");
-                System.Diagnostics.Process.Start("\"" + build.GetInstallationPath(Machine.machine) + "\"");
+                System.Diagnostics.Process.Start(build.GetInstallationPath(Machine.machine));
                 // This pause keeps the "Playing" text visible while the build starts up.
                 Thread.Sleep(5000);
 

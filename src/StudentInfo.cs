@@ -68,7 +68,7 @@ namespace SolraRix
             // without clearing, so repeat calls duplicate teachers.
             try
             {
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/relationships/student/" + UserID + "/teachers");
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/relationships/student/" + UserID + "/teachers");
                 httpWebRequest.Method = "GET";
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -126,7 +126,7 @@ namespace SolraRix
             try
             {
                 // Query the lessonplans database for all lessonplans assigned to the student
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/lessonplans/student/" + UserID);
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/lessonplans/student/" + UserID);
                 httpWebRequest.Method = "GET";
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -295,7 +295,7 @@ namespace SolraRix
         {
             try
             {
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/lessonplans/" + lesson.lesson.ID.ToString() + "/students/status");
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/lessonplans/" + lesson.lesson.ID.ToString() + "/students/status");
 
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -339,7 +339,7 @@ namespace SolraRix
         {
             try
             {
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/lessonplans/" + lesson.ID.ToString() + "/students/status");
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/lessonplans/" + lesson.ID.ToString() + "/students/status");
 
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -375,7 +375,7 @@ namespace SolraRix
             try
             {
                 // query the student lesson nodes table for the student's lessons
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/lessonplans/" + studentLesson.lesson.ID.ToString() + "/student/" + UserID + "/status");
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/lessonplans/" + studentLesson.lesson.ID.ToString() + "/student/" + UserID + "/status");
                 httpWebRequest.Method = "GET";
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);

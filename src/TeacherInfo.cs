@@ -74,7 +74,7 @@ namespace SolraRix
             // reported as false, so callers only see success or failure.
             try
             {
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/relationships/teacher/" + UserID + "/students");
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/relationships/teacher/" + UserID + "/students");
                 httpWebRequest.Method = "GET";
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -185,7 +185,7 @@ namespace SolraRix
             {
                 // Lesson plans owned by this teacher. Like GetStudentList, results are appended to
                 // lessons without clearing it.
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/lessonplans/teacher/" + UserID);
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/lessonplans/teacher/" + UserID);
                 httpWebRequest.Method = "GET";
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -242,7 +242,7 @@ namespace SolraRix
         {
             try
             {
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/lessonplans/create");
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/lessonplans/create");
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);
@@ -293,7 +293,7 @@ namespace SolraRix
         {
             try
             {
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://lessons-api.example/api/lessonplans/" + id.ToString());
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Program.LessonsDataApi + "/lessonplans/" + id.ToString());
                 httpWebRequest.Method = "DELETE";
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.userToken);

@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SolraRix.Tests
+{
+    /// <summary>
+    /// Runs the program as Program.Main does, against the stand-ins that stubs/start.sh started:
+    /// one UI thread for the whole run, the main window created on it after the sign-in.
+    /// </summary>
+    static class App
+    {
+        static Control ui;
+
+        static App()
+        {
+            var ready = new ManualResetEvent(false);
+            var thread = new Thread(() =>
+            {
+                ui = new Control();
+                ui.CreateControl();
+                ready.Set();
+                Application.Run();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+        }
+
+        /// <summary>Runs f on the UI thread and returns its result.</summary>
+        public static T Ui<T>(Func<T> f)
+        {
+            return (T)ui.Invoke(f);
+        }
+
+        public static void Ui(Action a)
+        {
+            ui.Invoke(a);
+        }
+
+        /// <summary>Lets the UI thread handle what was posted to it, e.g. by the queue's worker.</summary>
+        public static void Pump()
+        {
+            Ui(() => Application.DoEvents());
+        }
+
+        /// <summary>Resets the stand-ins' state and the data folder, signs in and opens the main window.</summary>
+        public static MainMenu Start(string user, string password)
+        {
+            Service("/__test/reset", "");
+            foreach (string dir in new[] { Machine.pcPath, Machine.apkPath, Machine.pdfPath })
+            {
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            }
+            Assert.Null(Program.Start(user, password));
+            return Ui(() =>
+            {
+                var menu = new MainMenu();
+                menu.Show();
+                return menu;
+            });
+        }
+
+        /// <summary>A test's own call to the peltevo stand-in (test-only requests such as setting a subscription).</summary>
+        public static string Service(string path, string form)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(Program.PeltevoApi + path);
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            byte[] data = Encoding.ASCII.GetBytes(form);
+            request.ContentLength = data.Length;
+            using (var stream = request.GetRequestStream()) stream.Write(data, 0, data.Length);
+            using (var reader = new StreamReader(request.GetResponse().GetResponseStream())) return reader.ReadToEnd();
+        }
+
+        /// <summary>Waits (pumping the UI thread) until the condition holds, failing after the timeout.</summary>
+        public static void WaitFor(Func<bool> condition, int seconds = 60)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!Ui(condition))
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Thread.Sleep(200);
+            }
+        }
+    }
+}
