@@ -45,6 +45,7 @@ namespace SolraRix
 					startInfo.FileName = Machine.pcPath + build.SetupExe;
 					startInfo.Arguments = "/PASSWORD=" + build.Password;
 					process.StartInfo = startInfo;
+					Program.AllowToRun(startInfo.FileName);
 					process.Start();
 					// The polls match on the setup file name without its extension, since
 					// Process.GetProcessesByName takes a name without ".exe"; a name like

@@ -650,8 +650,8 @@ namespace SolraRix
                     }
                 }
                 // The finished operation is taken to be the first entry in the process list, so
-                // the first entry is removed.
-                if(mainMenu.processManager.ProcessBox.Items.Count > 0){
+                // the first entry is removed, by the store's manager only (both get this call).
+                if(isStore && mainMenu.processManager.ProcessBox.Items.Count > 0){
                     mainMenu.processManager.ProcessBox.Items.RemoveAt(0);
                 }
                 // The process panel closes when the selected process is the running one.
@@ -691,7 +691,7 @@ namespace SolraRix
             // When Edge is the default browser, the file is opened through its protocol handler.
             // Otherwise the shell opens the path with the default program.
             if(defaultBrowser == "microsoft-edge")System.Diagnostics.Process.Start(defaultBrowser + ":" + path);
-            else System.Diagnostics.Process.Start(path);
+            else Program.OpenFile(path);
         }
         public void OpenAssessments(){
             string path = Machine.pdfPath + mainMenu.unitInfo.Assessment;
@@ -700,7 +700,7 @@ namespace SolraRix
             }
             string defaultBrowser = Program.GetDefaultBrowser();
             if(defaultBrowser == "microsoft-edge")System.Diagnostics.Process.Start(defaultBrowser + ":" + path);
-            else System.Diagnostics.Process.Start(path);
+            else Program.OpenFile(path);
         }
 
         public void OpenAddUnit(){

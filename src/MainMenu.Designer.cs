@@ -75,8 +75,7 @@ namespace SolraRix
             LibraryTab = AddTab("LIBRARY", 110, LibraryTab_Click, LibraryTab_MouseEnter, LibraryTab_MouseLeave);
             DeviceTab = AddTab("DEVICES", 210, DeviceTab_Click, DeviceTab_MouseEnter, DeviceTab_MouseLeave);
             ProcessTab = AddTab("PROCESSES", 310, ProcessTab_Click, ProcessTab_MouseEnter, ProcessTab_MouseLeave);
-            Username = AddLink(this, "", 700, 12, 290, Username_LinkClicked);
-            Username.TextAlign = ContentAlignment.TopRight;
+            Username = AddLink(this, "", 790, 12, 200, Username_LinkClicked);
             StorePage = AddPanel(this, 0, 40, 1000, 600);
             LibraryPage = AddPanel(this, 0, 40, 1000, 600);
             DevicePage = AddPanel(this, 0, 40, 1000, 600);
@@ -357,7 +356,7 @@ namespace SolraRix
         private static PictureBox AddPicture(Control parent, Image image, int x, int y, int w, int h)
         {
             PictureBox picture = new PictureBox();
-            picture.BackColor = Color.Transparent;
+            picture.BackColor = PageColor;
             picture.Image = image;
             picture.Location = new Point(x, y);
             picture.Size = new Size(w, h);

@@ -24,13 +24,12 @@ namespace SolraRix
             messageLabel = new Label();
             okButton = new Button();
 
-            messageLabel.AutoSize = true;
-            messageLabel.MaximumSize = new Size(336, 0);
             messageLabel.BackColor = Color.Transparent;
             messageLabel.Font = new Font("Microsoft Sans Serif", 9.75F);
             messageLabel.ForeColor = SystemColors.ControlLightLight;
             messageLabel.Name = "messageLabel";
             messageLabel.Text = message;
+            messageLabel.TextAlign = ContentAlignment.TopCenter;
             messageLabel.Click += CloseWindow;
 
             okButton.Name = "okButton";
@@ -42,9 +41,9 @@ namespace SolraRix
             Controls.Add(messageLabel);
             Controls.Add(okButton);
             // The window grows with the message, which wraps at 336 pixels.
-            Size text = messageLabel.GetPreferredSize(new Size(336, 0));
-            int textHeight = Math.Max(40, text.Height);
-            messageLabel.Location = new Point((360 - text.Width) / 2, 36);
+            int textHeight = Math.Max(40, TextRenderer.MeasureText(message, messageLabel.Font, new Size(336, 0), TextFormatFlags.WordBreak).Height);
+            messageLabel.Location = new Point(12, 36);
+            messageLabel.Size = new Size(336, textHeight);
             okButton.Location = new Point(142, 48 + textHeight);
             ClientSize = new Size(360, 84 + textHeight);
             Name = "MessageWindow";

@@ -45,6 +45,8 @@ namespace SolraRix
 
             Controls.Add(messageBox);
             Controls.Add(okButton);
+            // With the text box first in line it would open with all its text selected.
+            ActiveControl = okButton;
             ClientSize = new Size(420, 320);
             Name = "MessageWindowLong";
         }

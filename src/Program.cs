@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
@@ -48,6 +49,24 @@ namespace SolraRix
                 Directory.CreateDirectory(path);
             }
             return Account.SignIn(user, password);
+        }
+
+        /// <summary>
+        /// Opens a file with its default program. Mono on Linux does not hand a document to the
+        /// desktop's opener itself, so there it goes to xdg-open.
+        /// </summary>
+        public static void OpenFile(string path)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "\"" + path + "\"");
+            else Process.Start(path);
+        }
+
+        /// <summary>
+        /// A downloaded program has no execute bit on Linux, and Mono starts none without it.
+        /// </summary>
+        public static void AllowToRun(string path)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
         }
 
         /// <summary>

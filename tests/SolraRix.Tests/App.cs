@@ -17,14 +17,17 @@ namespace SolraRix.Tests
     static class App
     {
         static Control ui;
+        static MainMenu current;
 
         static App()
         {
+            // The thread must not touch App's statics while this initializer waits for it.
             var ready = new ManualResetEvent(false);
+            Control control = null;
             var thread = new Thread(() =>
             {
-                ui = new Control();
-                ui.CreateControl();
+                control = new Control();
+                control.CreateControl();
                 ready.Set();
                 Application.Run();
             });
@@ -32,6 +35,13 @@ namespace SolraRix.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.WaitOne();
+            ui = control;
+        }
+
+        /// <summary>A control of a form, by the name of its field.</summary>
+        public static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(form);
         }
 
         /// <summary>Runs f on the UI thread and returns its result.</summary>
@@ -52,20 +62,27 @@ namespace SolraRix.Tests
         }
 
         /// <summary>Resets the stand-ins' state and the data folder, signs in and opens the main window.</summary>
-        public static MainMenu Start(string user, string password)
+        public static MainMenu Start(string user, string password, bool reset = true)
+        {
+            if (reset) Reset();
+            Assert.Null(Program.Start(user, password));
+            return Ui(() =>
+            {
+                if (current != null) current.Close();
+                current = new MainMenu();
+                current.Show();
+                return current;
+            });
+        }
+
+        public static void Reset()
         {
             Service("/__test/reset", "");
             foreach (string dir in new[] { Machine.pcPath, Machine.apkPath, Machine.pdfPath })
             {
                 if (Directory.Exists(dir)) Directory.Delete(dir, true);
             }
-            Assert.Null(Program.Start(user, password));
-            return Ui(() =>
-            {
-                var menu = new MainMenu();
-                menu.Show();
-                return menu;
-            });
+            File.Delete(Machine.appPath + "platforms.txt");
         }
 
         /// <summary>A test's own call to the peltevo stand-in (test-only requests such as setting a subscription).</summary>
