@@ -85,6 +85,8 @@ namespace SolraRix
                 VALVIVELProcess process = processes[0];
                 processes.RemoveAt(0);
                 runningProcess = process;
+                // An abort stops only the job that was running when it was clicked.
+                cancelling = false;
                 RunProcess(process);
 
                 // This runs on a background thread, so every UI change is marshalled to the UI
@@ -100,7 +102,6 @@ namespace SolraRix
                 progressBar.Visible = false;
                 ProgressText.Visible = false;
                 AbortButton.Visible = false;
-                // cancelling is reset only once the whole queue is empty, not after each job.
                 cancelling = false;
             });
             // isRunning is cleared after the final UI update is posted, so a job queued in this
@@ -233,6 +234,8 @@ namespace SolraRix
         {
             processes.Remove(selectedProcess);
             updateProcessBox();
+            // The removed job is no longer selectable, so its links are hidden.
+            ToggleProcessPanel(false, false);
         }
         public void ToggleProcessPanel(bool labels, bool links)
         {

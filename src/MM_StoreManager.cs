@@ -595,9 +595,10 @@ namespace SolraRix
                     }
                 }
 
-                // After the operation finishes, every button is enabled again before visibility is
-                // set by the new status.
-                SetEnabledButtons(updatedUnit.Name,true,true,true,true);
+                // After the operation finishes, the buttons are enabled again by the same rules as
+                // UpdateBuildListing (subscription, machine limit, delete only when installed nowhere)
+                // before visibility is set by the new status.
+                SetEnabledButtons(updatedUnit.Name, mainMenu.subbed && macNum < macMax, mainMenu.subbed, true, macNum == 0);
                 if(mainMenu.status == "Not Downloaded"){
                     if(updatedUnit == mainMenu.unitInfo && updatedBuild == mainMenu.build){
                         SetVisibleButtons(updatedUnit.Name,true, false, false, false);

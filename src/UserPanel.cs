@@ -285,7 +285,7 @@ namespace SolraRix
 
         private ListView AddList(string name, int x, int width, params string[] columns)
         {
-            ListView box = Place(new ListView(), name, x, 155, width, 300);
+            ListView box = Place(new ListView(), name, x, 165, width, 290);
             box.View = View.Details;
             box.FullRowSelect = true;
             box.HideSelection = false;
@@ -339,11 +339,11 @@ namespace SolraRix
             titleBar.Controls.Add(ExitButton, 2, 0);
             Controls.Add(titleBar);
 
-            AccountLabel = Place(new Label(), "AccountLabel", 10, 30, 780, 78);
+            AccountLabel = Place(new Label(), "AccountLabel", 10, 30, 780, 88);
             AccountLabel.BackColor = Color.Transparent;
             AccountLabel.ForeColor = SystemColors.ControlLightLight;
             AccountLabel.Font = new Font("Microsoft Sans Serif", 9.75F);
-            LessonError = Place(new Label(), "LessonError", 10, 110, 780, 20);
+            LessonError = Place(new Label(), "LessonError", 10, 120, 780, 20);
             LessonError.BackColor = Color.Transparent;
             LessonError.ForeColor = Color.Yellow;
             LessonError.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Bold);
@@ -352,35 +352,35 @@ namespace SolraRix
 
             if (teacher != null)
             {
-                Header("LESSON PLANS", 10, 135);
+                Header("LESSON PLANS", 10, 145);
                 LessonList = AddList("LessonList", 10, 185, "Plan");
                 LessonList.SelectedIndexChanged += LessonList_SelectedIndexChanged;
                 LessonNameBox = Place(new TextBox(), "LessonNameBox", 10, 461, 115, 22);
                 AddButton("AddLesson", "Add", 130, 460, 65, AddLesson_Click);
                 AddButton("RemoveLesson", "Remove", 10, 490, 185, RemoveLesson_Click);
 
-                Header("UNITS", 205, 135);
+                Header("UNITS", 205, 145);
                 UnitList = AddList("UnitList", 205, 185, "Unit");
                 AddButton("UnitUp", "Up", 205, 460, 60, (s, e) => MoveUnit(-1));
                 AddButton("UnitDown", "Down", 267, 460, 60, (s, e) => MoveUnit(1));
                 AddButton("RemoveUnit", "Remove", 330, 460, 60, RemoveUnit_Click);
 
-                Header("STUDENTS ON PLAN", 400, 135);
+                Header("STUDENTS ON PLAN", 400, 145);
                 LessonStudentList = AddList("LessonStudentList", 400, 185, "Student", "Progress");
                 AvailableStudents = Place(new ComboBox(), "AvailableStudents", 400, 461, 115, 22);
                 AvailableStudents.DropDownStyle = ComboBoxStyle.DropDownList;
                 AddButton("AddLessonStudent", "Add", 520, 460, 65, AddLessonStudent_Click);
                 AddButton("RemoveLessonStudent", "Remove", 400, 490, 185, RemoveLessonStudent_Click);
 
-                Header("MY STUDENTS", 595, 135);
+                Header("MY STUDENTS", 595, 145);
                 StudentList = AddList("StudentList", 595, 195, "Student");
                 AddButton("RemoveStudent", "Remove", 595, 460, 195, RemoveStudent_Click);
             }
             else if (student != null)
             {
-                Header("TEACHERS", 10, 135);
+                Header("TEACHERS", 10, 145);
                 TeacherList = AddList("TeacherList", 10, 385, "Teacher", "E-mail", "Shared lessons");
-                Header("LESSONS", 405, 135);
+                Header("LESSONS", 405, 145);
                 StudentLessonList = AddList("StudentLessonList", 405, 385, "Lesson", "Teacher", "Progress");
             }
             ResumeLayout(false);

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -12,13 +13,13 @@ namespace SolraRix.Tests
     /// </summary>
     public class UserPanelTests
     {
-        /// <summary>Opens the panel as MainMenu's user name link does.</summary>
+        /// <summary>Opens the panel through MainMenu's user name link.</summary>
         static UserPanel Open(MainMenu menu)
         {
-            var panel = new UserPanel(menu.storeManager.unitBox, menu.libManager.unitBox);
-            panel.Show();
-            panel.SetMainMenu(menu);
-            return panel;
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            object link = typeof(MainMenu).GetField("Username", Private).GetValue(menu);
+            typeof(MainMenu).GetMethod("Username_LinkClicked", Private).Invoke(menu, new[] { link, new LinkLabelLinkClickedEventArgs(null) });
+            return Application.OpenForms.OfType<UserPanel>().Last();
         }
 
         static T Get<T>(Form form, string name) where T : Control
@@ -80,8 +81,9 @@ namespace SolraRix.Tests
             Assert.Contains("Subscription: not subscribed", text);
             Assert.Contains("Machines: 3", text);
 
+            App.Reset();
             App.Service("/__test/account", "username=teacher&IsSubbed=true&MaxMachines=5&ExpirationDate=2031-06-30&Recurring=true");
-            Assert.Null(Program.Start("teacher", "teacher"));
+            menu = App.Start("teacher", "teacher", reset: false);
             text = App.Ui(() => { UserPanel p = Open(menu); string t = Get<Label>(p, "AccountLabel").Text; p.Close(); return t; });
             Assert.Contains("Subscription: subscribed, recurring", text);
             Assert.Contains("Expires: 2031-06-30", text);
