@@ -245,10 +245,9 @@ namespace SolraRix
 						{
                             Console.WriteLine("Device Full Name: " + deviceList[i].fullDeviceName + " Build Platform: " + build.Platform);
 
-							// A device passes when its name matches the platform, when an Oculus
-							// Go or Quest is used for an Oculus Go build, or always for an Android
-							// Phone build.
-							if (deviceList[i].fullDeviceName != build.Platform && ((deviceList[i].fullDeviceName != "Oculus Go" && deviceList[i].fullDeviceName != "Oculus Quest") || (build.Platform != "Oculus Go")) && build.Platform != "Android Phone")
+							// A device passes the same brand check as for install, so what was
+							// installed on it can be uninstalled from it.
+							if (!MobileDevice.CheckBrand(deviceList[i].fullDeviceName, build.Platform))
                             {
 								mainMenu.UpdateBackgroundText(deviceList[i].name + " is a(n) " + deviceList[i].fullDeviceName + ".  Must be a " + build.Platform);
                             }

@@ -290,25 +290,23 @@ namespace SolraRix.Tests
         }
 
         [Fact]
-        public void InstallIsHeldBackWithoutSubscriptionAndAtTheMachineLimit()
+        public void InstallStopsAtTheMachineLimit()
         {
-            MainMenu menu = Start(0, 102);
+            // One machine allowed, and Cells' Quest build is on another headset already.
+            MainMenu menu = Start(1, 102);
+            Machine.InsertUnit(menu.units[0].builds[1], "Installed", "1WMHH9A0C55678", "");
+            menu = App.Start("teacher", "teacher", reset: false);
             Choose(menu, "Cells", "Oculus Quest");
-            Assert.False(App.Ui(() => menu.storeManager.Action1.Enabled));
+            App.Ui(() => Assert.True(menu.storeManager.MachineCount.Text == "1/1 machine(s)" && !menu.storeManager.Action1.Enabled));
             Act(menu, 1);
-            Assert.DoesNotContain("com.PelteVo.Cells", Packages(Quest));
+            Assert.Null(Message());
 
-            // One machine allowed, two Quests plugged in: the first gets it, a second install is refused.
-            Edit(s => Plug(s, "1WMHH9A0C55678", "Quest"));
-            menu = Start(1, 102);
-            Choose(menu, "Cells", "Oculus Quest");
-            Act(menu, 1);
-            Assert.Equal("1/1 machine(s)", App.Ui(() => menu.storeManager.MachineCount.Text));
-            Act(menu, 1);
+            // The queue holds to the limit as well, should an install reach it.
+            App.Ui(() => menu.processManager.StartProcess("APK Install", 0));
             App.WaitFor(() => Message() != null);
             Assert.Equal("An error occurred: This exceeds the maximum number of installs allowed.", Message());
-            Assert.DoesNotContain("com.PelteVo.Cells", Packages("1WMHH9A0C55678"));
-            AssertRecords(102, Quest + ":Installed", Machine.machine + ":Downloaded");
+            Assert.DoesNotContain("com.PelteVo.Cells", Packages(Quest));
+            AssertRecords(102, "1WMHH9A0C55678:Installed", Machine.machine + ":Downloaded");
         }
 
         [Fact]

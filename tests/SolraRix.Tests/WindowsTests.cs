@@ -18,15 +18,10 @@ namespace SolraRix.Tests
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        static T Field<T>(MainMenu menu, string name)
-        {
-            return (T)typeof(MainMenu).GetField(name, Private).GetValue(menu);
-        }
-
         /// <summary>Clicks one of MainMenu's links as its LinkClicked would.</summary>
         static void ClickLink(MainMenu menu, string link, string handler)
         {
-            LinkLabel sender = Field<LinkLabel>(menu, link);
+            LinkLabel sender = App.Field<LinkLabel>(menu, link);
             typeof(MainMenu).GetMethod(handler, Private).Invoke(menu, new object[] { sender, new LinkLabelLinkClickedEventArgs(null) });
         }
 
@@ -76,32 +71,48 @@ namespace SolraRix.Tests
         [Fact]
         public void AnErrorInTheQueueShowsAMessage()
         {
-            CloseWindows();
-            MainMenu menu = StartSubscribed();
-            // Cells' PC build is downloaded here, but its setup program can't be run.
-            PCBuild build = (PCBuild)menu.units[0].builds[0];
-            Machine.InsertUnit(build, "Downloaded", Machine.machine, "");
-            Directory.CreateDirectory(Machine.pcPath);
-            File.WriteAllText(Machine.pcPath + build.SetupExe, "");
-            menu = App.Start("teacher", "teacher", reset: false);
-            Select(menu, "Cells");
-            App.Ui(() =>
+            // The headset stand-in starts from its sample state (the Quest plugged in and authorized).
+            string state = Path.Combine(Path.GetTempPath(), "solrarix-windowstests-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".json");
+            Environment.SetEnvironmentVariable("SOLRARIX_ADB_STATE", state);
+            try
             {
-                Assert.Equal("Downloaded", menu.storeManager.Status.Text);
-                typeof(MainMenu).GetMethod("Action1_Click", Private).Invoke(menu, new object[] { menu.storeManager.Action1, EventArgs.Empty });
-            });
+                CloseWindows();
+                MainMenu menu = StartSubscribed();
+                // Cells' Quest build is downloaded here, but its file is no APK, so the install fails.
+                MobileBuild build = (MobileBuild)menu.units[0].builds[1];
+                Machine.InsertUnit(build, "Downloaded", Machine.machine, "");
+                Directory.CreateDirectory(Machine.apkPath);
+                File.WriteAllText(Machine.apkPath + build.ApkFile, "not an APK");
+                menu = App.Start("teacher", "teacher", reset: false);
+                Select(menu, "Cells");
+                App.Ui(() =>
+                {
+                    ComboBox combo = menu.storeManager.comboBox;
+                    combo.SelectedIndex = combo.Items.IndexOf("Oculus Quest");
+                    Assert.Equal("Downloaded", menu.storeManager.Status.Text);
+                    typeof(MainMenu).GetMethod("Action1_Click", Private).Invoke(menu, new object[] { menu.storeManager.Action1, EventArgs.Empty });
+                });
 
-            App.WaitFor(() => Open<MessageWindow>() != null);
-            App.Ui(() =>
+                App.WaitFor(() => Open<MessageWindow>() != null);
+                App.Ui(() =>
+                {
+                    MessageWindow window = Open<MessageWindow>();
+                    Label message = Get<Label>(window, "messageLabel");
+                    Assert.StartsWith("An error occurred: Installing " + Machine.apkPath + build.ApkFile + " failed", message.Text);
+                    Assert.Contains("INSTALL_PARSE_FAILED_NOT_APK", message.Text);
+                    Assert.Equal("MESSAGE", Get<Label>(window, "TitleLabel").Text);
+                    // A click on the message closes it.
+                    typeof(Control).GetMethod("OnClick", Private).Invoke(message, new object[] { EventArgs.Empty });
+                    Assert.True(window.IsDisposed);
+                });
+                Assert.DoesNotContain(Store.GetInstalls(), x => x.BuildID == build.BuildID && x.Status == "Installed");
+            }
+            finally
             {
-                MessageWindow window = Open<MessageWindow>();
-                Label message = Get<Label>(window, "messageLabel");
-                Assert.StartsWith("An error occurred: ", message.Text);
-                Assert.Equal("MESSAGE", Get<Label>(window, "TitleLabel").Text);
-                // A click on the message closes it.
-                typeof(Control).GetMethod("OnClick", Private).Invoke(message, new object[] { EventArgs.Empty });
-                Assert.True(window.IsDisposed);
-            });
+                File.Delete(state);
+                File.Delete(state + ".lock");
+                Environment.SetEnvironmentVariable("SOLRARIX_ADB_STATE", null);
+            }
         }
 
         [Fact]
@@ -168,8 +179,8 @@ namespace SolraRix.Tests
 
                 Assert.Equal(new[] { "Solar System" }, Names(menu.storeManager.unitBox));
                 Assert.Equal(new[] { "Solar System" }, Names(menu.libManager.unitBox));
-                Assert.Equal("Pico", Field<LinkLabel>(menu, "StorePlatformLink").Text);
-                Assert.Equal("Pico", Field<LinkLabel>(menu, "LibPlatformLink").Text);
+                Assert.Equal("Pico", App.Field<LinkLabel>(menu, "StorePlatformLink").Text);
+                Assert.Equal("Pico", App.Field<LinkLabel>(menu, "LibPlatformLink").Text);
 
                 // The library's link opens the same choice, ticked as saved.
                 ClickLink(menu, "LibPlatformLink", "StorePlatformLink_LinkClicked");
