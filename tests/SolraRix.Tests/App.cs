@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -83,6 +84,50 @@ namespace SolraRix.Tests
                 if (Directory.Exists(dir)) Directory.Delete(dir, true);
             }
             File.Delete(Machine.appPath + "platforms.txt");
+        }
+
+        /// <summary>Starts as a teacher whose subscription a test's own call set (3 machines).</summary>
+        public static MainMenu StartSubscribed()
+        {
+            Reset();
+            Service("/__test/account", "username=teacher&IsSubbed=true&MaxMachines=3");
+            return Start("teacher", "teacher", reset: false);
+        }
+
+        /// <summary>Closes every window a test left open, the main window aside.</summary>
+        public static void CloseWindows()
+        {
+            Ui(() =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !(f is MainMenu)).ToList())
+                    form.Close();
+            });
+        }
+
+        /// <summary>Selects a unit in the store list.</summary>
+        public static void Select(MainMenu menu, string unit)
+        {
+            Ui(() => menu.storeManager.unitBox.Items.Cast<ListViewItem>().Single(i => i.Text == unit).Selected = true);
+        }
+
+        /// <summary>Clicks one of MainMenu's links as its LinkClicked would.</summary>
+        public static void ClickLink(MainMenu menu, string link, string handler)
+        {
+            typeof(MainMenu).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(menu, new object[] { Field<LinkLabel>(menu, link), new LinkLabelLinkClickedEventArgs(null) });
+        }
+
+        /// <summary>The rows' first cells.</summary>
+        public static string[] Names(ListView box)
+        {
+            return Ui(() => box.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+        }
+
+        /// <summary>Each row's cells joined by "|".</summary>
+        public static string[] Rows(ListView box)
+        {
+            return box.Items.Cast<ListViewItem>()
+                .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
         }
 
         /// <summary>A test's own call to the peltevo stand-in (test-only requests such as setting a subscription).</summary>

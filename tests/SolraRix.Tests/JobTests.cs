@@ -27,11 +27,6 @@ namespace SolraRix.Tests
             typeof(MainMenu).GetMethod(handler, Private).Invoke(menu, new[] { sender, EventArgs.Empty });
         }
 
-        static void ClickLink(MainMenu menu, string link, string handler)
-        {
-            typeof(MainMenu).GetMethod(handler, Private).Invoke(menu, new object[] { App.Field<LinkLabel>(menu, link), new LinkLabelLinkClickedEventArgs(null) });
-        }
-
         /// <summary>Selects a unit in the store, and one of its builds by the combo's text.</summary>
         static void Select(MainMenu menu, string unit, string platform)
         {
@@ -41,12 +36,6 @@ namespace SolraRix.Tests
                 menu.storeManager.comboBox.SelectedItem = platform;
                 Assert.Equal(platform, menu.platform);
             });
-        }
-
-        static string[] Rows(ListView box)
-        {
-            return box.Items.Cast<ListViewItem>()
-                .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
         }
 
         /// <summary>Which of Action1..4 show, and which of them can be clicked, as "1..4" strings.</summary>
@@ -71,27 +60,11 @@ namespace SolraRix.Tests
             return Store.GetInstalls().Where(x => x.BuildID == buildID).ToArray();
         }
 
-        static MainMenu StartSubscribed()
-        {
-            App.Reset();
-            App.Service("/__test/account", "username=teacher&IsSubbed=true&MaxMachines=3");
-            return App.Start("teacher", "teacher", reset: false);
-        }
-
         static PCBuild Cells(MainMenu menu)
         {
             var pc = (PCBuild)menu.units[0].builds[0];
             if (Directory.Exists(pc.InstallPath)) Directory.Delete(pc.InstallPath, true);
             return pc;
-        }
-
-        static void CloseWindows()
-        {
-            App.Ui(() =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !(f is MainMenu)).ToList())
-                    form.Close();
-            });
         }
 
         [Fact]
@@ -116,8 +89,8 @@ namespace SolraRix.Tests
         [Fact]
         public void PcBuildDownloadsInstallsPlaysUninstallsAndDeletes()
         {
-            CloseWindows();
-            MainMenu menu = StartSubscribed();
+            App.CloseWindows();
+            MainMenu menu = App.StartSubscribed();
             PCBuild pc = Cells(menu);
             MM_StoreManager store = menu.storeManager;
             Select(menu, "Cells", "Vive, Rift, WMR");
@@ -126,7 +99,7 @@ namespace SolraRix.Tests
                 Assert.Equal("Not Downloaded", store.Status.Text);
                 Assert.Equal("1", Enabled(store));
                 Click(menu, "Action1_Click", store.Action1);
-                Assert.Equal(new[] { "Cells|Download|PC" }, Rows(menu.processManager.ProcessBox));
+                Assert.Equal(new[] { "Cells|Download|PC" }, App.Rows(menu.processManager.ProcessBox));
                 Assert.Equal("", Enabled(store));
             });
             Done(menu);
@@ -143,9 +116,9 @@ namespace SolraRix.Tests
                 Assert.Equal("1/3 machine(s)", store.MachineCount.Text);
                 Assert.Equal(new[] { "Cells" }, menu.libManager.unitBox.Items.Cast<ListViewItem>().Select(i => i.Text));
                 // The machine count link lists this machine's installation.
-                ClickLink(menu, "StoreMachineCount", "StoreMachineCount_LinkClicked");
+                App.ClickLink(menu, "StoreMachineCount", "StoreMachineCount_LinkClicked");
                 MachineList list = Application.OpenForms.OfType<MachineList>().Last();
-                Assert.Equal(new[] { Machine.machine + "|Installed" }, Rows((ListView)list.Controls.Find("machineBox", true).Single()));
+                Assert.Equal(new[] { Machine.machine + "|Installed" }, App.Rows((ListView)list.Controls.Find("machineBox", true).Single()));
                 list.Close();
                 Click(menu, "Action2_Click", store.Action2);
             });
@@ -215,8 +188,8 @@ namespace SolraRix.Tests
         [Fact]
         public void ProcessPageReordersWaitingJobsAndAbortStopsTheDownload()
         {
-            CloseWindows();
-            MainMenu menu = StartSubscribed();
+            App.CloseWindows();
+            MainMenu menu = App.StartSubscribed();
             PCBuild pc = Cells(menu);
             MM_ProcessManager queue = menu.processManager;
             using (var gate = new BlobGate())
@@ -235,7 +208,7 @@ namespace SolraRix.Tests
                     Click(menu, "ProcessTab_Click", App.Field<Label>(menu, "ProcessTab"));
                     Assert.True(queue.AbortButton.Visible);
                     Assert.Equal(new[] { "Cells|Download|PC", "Volcanoes|APK Download|Oculus Quest", "Water Cycle|APK Download|Android Phone",
-                        "Solar System|APK Download|Oculus Go" }, Rows(queue.ProcessBox));
+                        "Solar System|APK Download|Oculus Go" }, App.Rows(queue.ProcessBox));
                     // The running job (row 0) can't be moved.
                     queue.ProcessBox.Items[0].Selected = true;
                     Assert.Equal("Cells", queue.TitleLabel.Text);
@@ -244,13 +217,13 @@ namespace SolraRix.Tests
                     queue.ProcessBox.Items[3].Selected = true;
                     Assert.Equal("Solar System", queue.TitleLabel.Text);
                     Assert.True(queue.TopLabel.Visible);
-                    ClickLink(menu, "TopLabel", "TopLabel_LinkClicked");
-                    Assert.Equal(new[] { "Cells", "Solar System", "Volcanoes", "Water Cycle" }, Rows(queue.ProcessBox).Select(r => r.Split('|')[0]));
-                    ClickLink(menu, "BottomLabel", "BottomLabel_LinkClicked");
-                    Assert.Equal(new[] { "Cells", "Volcanoes", "Water Cycle", "Solar System" }, Rows(queue.ProcessBox).Select(r => r.Split('|')[0]));
+                    App.ClickLink(menu, "TopLabel", "TopLabel_LinkClicked");
+                    Assert.Equal(new[] { "Cells", "Solar System", "Volcanoes", "Water Cycle" }, App.Rows(queue.ProcessBox).Select(r => r.Split('|')[0]));
+                    App.ClickLink(menu, "BottomLabel", "BottomLabel_LinkClicked");
+                    Assert.Equal(new[] { "Cells", "Volcanoes", "Water Cycle", "Solar System" }, App.Rows(queue.ProcessBox).Select(r => r.Split('|')[0]));
                     queue.ProcessBox.Items[1].Selected = true;
-                    ClickLink(menu, "RemoveLabel", "RemoveLabel_LinkClicked");
-                    Assert.Equal(new[] { "Cells", "Water Cycle", "Solar System" }, Rows(queue.ProcessBox).Select(r => r.Split('|')[0]));
+                    App.ClickLink(menu, "RemoveLabel", "RemoveLabel_LinkClicked");
+                    Assert.Equal(new[] { "Cells", "Water Cycle", "Solar System" }, App.Rows(queue.ProcessBox).Select(r => r.Split('|')[0]));
                     // The removed job's links don't stay on offer (Move to top would queue it again).
                     Assert.False(queue.TopLabel.Visible || queue.BottomLabel.Visible || queue.RemoveLabel.Visible);
 
@@ -283,8 +256,8 @@ namespace SolraRix.Tests
             Select(menu, "Cells", "Vive, Rift, WMR");
             App.Ui(() =>
             {
-                ClickLink(menu, "StoreLesson", "StoreLesson_LinkClicked");
-                ClickLink(menu, "StoreAssessment", "LibAssessments_LinkClicked");
+                App.ClickLink(menu, "StoreLesson", "StoreLesson_LinkClicked");
+                App.ClickLink(menu, "StoreAssessment", "LibAssessments_LinkClicked");
             });
             Assert.StartsWith("%PDF", File.ReadAllText(lesson));
             Assert.StartsWith("%PDF", File.ReadAllText(assessment));
@@ -292,7 +265,7 @@ namespace SolraRix.Tests
 
             // A PDF already here is opened as it is, not fetched again.
             File.WriteAllText(lesson, "%PDF kept");
-            App.Ui(() => ClickLink(menu, "LibLesson", "StoreLesson_LinkClicked"));
+            App.Ui(() => App.ClickLink(menu, "LibLesson", "StoreLesson_LinkClicked"));
             App.WaitFor(() => opened() == before + 3);
             Assert.Equal("%PDF kept", File.ReadAllText(lesson));
         }
@@ -304,7 +277,7 @@ namespace SolraRix.Tests
         [Fact]
         public void PlayOfAMissingProgramRepairsTheRecord()
         {
-            MainMenu menu = StartSubscribed();
+            MainMenu menu = App.StartSubscribed();
             PCBuild pc = Cells(menu);
             Machine.InsertUnit(pc, "Installed", Machine.machine, pc.InstallPath + pc.PlayExe);
             File.WriteAllText(Machine.pcPath + pc.SetupExe, "");

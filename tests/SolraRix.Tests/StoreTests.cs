@@ -9,21 +9,11 @@ namespace SolraRix.Tests
     /// <summary>Issue 3: the catalogue, the account's platforms, sorting, and the records kept in the kvstore.</summary>
     public class StoreTests
     {
-        static string[] Names(ListView box)
-        {
-            return App.Ui(() => box.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
-        }
-
-        static void Select(MainMenu menu, string name)
-        {
-            App.Ui(() => menu.storeManager.unitBox.Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true);
-        }
-
         [Fact]
         public void UnitListingShowsCategoriesBuildsAndStatus()
         {
             MainMenu menu = App.Start("teacher", "teacher");
-            Select(menu, "Cells");
+            App.Select(menu, "Cells");
             MM_StoreManager store = menu.storeManager;
             App.Ui(() =>
             {
@@ -40,17 +30,15 @@ namespace SolraRix.Tests
                 Assert.False(store.MachineCount.Visible);
             });
             // A unit without an NGSS category or a subcategory hides both rows.
-            Select(menu, "Water Cycle");
+            App.Select(menu, "Water Cycle");
             App.Ui(() => Assert.False(store.NGSS.Visible || store.Subcategory.Visible));
         }
 
         [Fact]
         public void SubscriptionEnablesDownloadUntilItExpires()
         {
-            App.Reset();
-            App.Service("/__test/account", "username=teacher&IsSubbed=true&MaxMachines=3");
-            MainMenu menu = App.Start("teacher", "teacher", reset: false);
-            Select(menu, "Cells");
+            MainMenu menu = App.StartSubscribed();
+            App.Select(menu, "Cells");
             App.Ui(() =>
             {
                 Assert.True(menu.storeManager.Action1.Enabled);
@@ -59,7 +47,7 @@ namespace SolraRix.Tests
 
             App.Service("/__test/account", "username=teacher&IsSubbed=true&MaxMachines=3&ExpirationDate=2001-01-01&Recurring=false");
             menu = App.Start("teacher", "teacher", reset: false);
-            Select(menu, "Cells");
+            App.Select(menu, "Cells");
             App.Ui(() => Assert.False(menu.storeManager.Action1.Enabled));
         }
 
@@ -71,7 +59,7 @@ namespace SolraRix.Tests
             Account.accInfo.SavePlatforms();
             Account.accInfo.LoadPlatforms();
             App.Ui(() => menu.UpdatePlatformDisplay());
-            Assert.Equal(new[] { "Cells", "Volcanoes" }, Names(menu.storeManager.unitBox));
+            Assert.Equal(new[] { "Cells", "Volcanoes" }, App.Names(menu.storeManager.unitBox));
             Assert.Equal("Oculus Quest", App.Ui(() => App.Field<Control>(menu, "StorePlatformLink").Text));
         }
 
@@ -81,9 +69,9 @@ namespace SolraRix.Tests
             MainMenu menu = App.Start("teacher", "teacher");
             MethodInfo click = typeof(MainMenu).GetMethod("StoreBox_ColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
             App.Ui(() => click.Invoke(menu, new object[] { menu.storeManager.unitBox, new ColumnClickEventArgs(0) }));
-            Assert.Equal(new[] { "Cells", "Solar System", "Volcanoes", "Water Cycle" }, Names(menu.storeManager.unitBox));
+            Assert.Equal(new[] { "Cells", "Solar System", "Volcanoes", "Water Cycle" }, App.Names(menu.storeManager.unitBox));
             App.Ui(() => click.Invoke(menu, new object[] { menu.storeManager.unitBox, new ColumnClickEventArgs(0) }));
-            Assert.Equal(new[] { "Water Cycle", "Volcanoes", "Solar System", "Cells" }, Names(menu.storeManager.unitBox));
+            Assert.Equal(new[] { "Water Cycle", "Volcanoes", "Solar System", "Cells" }, App.Names(menu.storeManager.unitBox));
             Assert.EndsWith(" v", App.Ui(() => menu.storeManager.unitBox.Columns[0].Text));
         }
 
@@ -100,13 +88,13 @@ namespace SolraRix.Tests
             // With the setup file here, the next start lists the unit in the library.
             File.WriteAllText(Machine.pcPath + build.SetupExe, "");
             menu = App.Start("teacher", "teacher", reset: false);
-            Assert.Equal(new[] { "Cells" }, Names(menu.libManager.unitBox));
+            Assert.Equal(new[] { "Cells" }, App.Names(menu.libManager.unitBox));
             Assert.Equal("Downloaded", menu.units[0].GetStatus());
 
             // Without it, the start drops this machine's record and keeps the other machine's.
             File.Delete(Machine.pcPath + build.SetupExe);
             menu = App.Start("teacher", "teacher", reset: false);
-            Assert.Empty(Names(menu.libManager.unitBox));
+            Assert.Empty(App.Names(menu.libManager.unitBox));
             Assert.Equal(new[] { "OTHER-PC" }, Store.GetInstalls().Select(x => x.Machine).ToArray());
         }
     }

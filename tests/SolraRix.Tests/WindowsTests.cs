@@ -18,13 +18,6 @@ namespace SolraRix.Tests
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>Clicks one of MainMenu's links as its LinkClicked would.</summary>
-        static void ClickLink(MainMenu menu, string link, string handler)
-        {
-            LinkLabel sender = App.Field<LinkLabel>(menu, link);
-            typeof(MainMenu).GetMethod(handler, Private).Invoke(menu, new object[] { sender, new LinkLabelLinkClickedEventArgs(null) });
-        }
-
         static T Get<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
@@ -35,39 +28,6 @@ namespace SolraRix.Tests
             return Application.OpenForms.OfType<T>().LastOrDefault();
         }
 
-        static string[] Names(ListView box)
-        {
-            return box.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
-        }
-
-        static string[] Rows(ListView box)
-        {
-            return box.Items.Cast<ListViewItem>()
-                .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
-        }
-
-        static void Select(MainMenu menu, string unit)
-        {
-            App.Ui(() => menu.storeManager.unitBox.Items.Cast<ListViewItem>().Single(i => i.Text == unit).Selected = true);
-        }
-
-        /// <summary>Closes every window a test left open, the main window aside.</summary>
-        static void CloseWindows()
-        {
-            App.Ui(() =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !(f is MainMenu)).ToList())
-                    form.Close();
-            });
-        }
-
-        static MainMenu StartSubscribed()
-        {
-            App.Reset();
-            App.Service("/__test/account", "username=teacher&IsSubbed=true&MaxMachines=3");
-            return App.Start("teacher", "teacher", reset: false);
-        }
-
         [Fact]
         public void AnErrorInTheQueueShowsAMessage()
         {
@@ -76,15 +36,15 @@ namespace SolraRix.Tests
             Environment.SetEnvironmentVariable("SOLRARIX_ADB_STATE", state);
             try
             {
-                CloseWindows();
-                MainMenu menu = StartSubscribed();
+                App.CloseWindows();
+                MainMenu menu = App.StartSubscribed();
                 // Cells' Quest build is downloaded here, but its file is no APK, so the install fails.
                 MobileBuild build = (MobileBuild)menu.units[0].builds[1];
                 Machine.InsertUnit(build, "Downloaded", Machine.machine, "");
                 Directory.CreateDirectory(Machine.apkPath);
                 File.WriteAllText(Machine.apkPath + build.ApkFile, "not an APK");
                 menu = App.Start("teacher", "teacher", reset: false);
-                Select(menu, "Cells");
+                App.Select(menu, "Cells");
                 App.Ui(() =>
                 {
                     ComboBox combo = menu.storeManager.comboBox;
@@ -118,29 +78,29 @@ namespace SolraRix.Tests
         [Fact]
         public void MachineCountLinkListsTheMachinesAndHeadsets()
         {
-            CloseWindows();
-            MainMenu menu = StartSubscribed();
+            App.CloseWindows();
+            MainMenu menu = App.StartSubscribed();
             Build pc = menu.units[0].builds[0], quest = menu.units[0].builds[1];
             Machine.InsertUnit(pc, "Installed", "LAB-PC-02", "");
             Machine.InsertUnit(pc, "Downloaded", "LAB-PC-03", "");
             Machine.InsertUnit(quest, "Installed", "1WMHH9A0C51234", "");
             menu = App.Start("teacher", "teacher", reset: false);
-            Select(menu, "Cells");
+            App.Select(menu, "Cells");
             App.Ui(() =>
             {
                 Assert.Equal("1/3 machine(s)", menu.storeManager.MachineCount.Text);
-                ClickLink(menu, "StoreMachineCount", "StoreMachineCount_LinkClicked");
+                App.ClickLink(menu, "StoreMachineCount", "StoreMachineCount_LinkClicked");
                 MachineList list = Open<MachineList>();
                 Assert.Equal("Cells", Get<Label>(list, "TitleLabel").Text);
-                Assert.Equal(new[] { "LAB-PC-02|Installed", "LAB-PC-03|Downloaded" }, Rows(Get<ListView>(list, "machineBox")));
+                Assert.Equal(new[] { "LAB-PC-02|Installed", "LAB-PC-03|Downloaded" }, App.Rows(Get<ListView>(list, "machineBox")));
                 list.Close();
 
                 // The Quest build of the same unit lists the headset by its serial.
                 ComboBox combo = menu.storeManager.comboBox;
                 combo.SelectedIndex = combo.Items.IndexOf("Oculus Quest");
-                ClickLink(menu, "StoreMachineCount", "StoreMachineCount_LinkClicked");
+                App.ClickLink(menu, "StoreMachineCount", "StoreMachineCount_LinkClicked");
                 list = Open<MachineList>();
-                Assert.Equal(new[] { "1WMHH9A0C51234|Installed" }, Rows(Get<ListView>(list, "machineBox")));
+                Assert.Equal(new[] { "1WMHH9A0C51234|Installed" }, App.Rows(Get<ListView>(list, "machineBox")));
                 list.Close();
             });
         }
@@ -148,7 +108,7 @@ namespace SolraRix.Tests
         [Fact]
         public void PlatformLinkChangesWhichUnitsBothListsShow()
         {
-            CloseWindows();
+            App.CloseWindows();
             MainMenu menu = App.Start("teacher", "teacher");
             // Cells (PC) and Solar System (Pico) are downloaded here, so both are in the library.
             PCBuild pc = (PCBuild)menu.units[0].builds[0];
@@ -163,10 +123,10 @@ namespace SolraRix.Tests
             menu = App.Start("teacher", "teacher", reset: false);
             App.Ui(() =>
             {
-                Assert.Equal(new[] { "Cells", "Solar System", "Water Cycle", "Volcanoes" }, Names(menu.storeManager.unitBox));
-                Assert.Equal(new[] { "Cells", "Solar System" }, Names(menu.libManager.unitBox));
+                Assert.Equal(new[] { "Cells", "Solar System", "Water Cycle", "Volcanoes" }, App.Names(menu.storeManager.unitBox));
+                Assert.Equal(new[] { "Cells", "Solar System" }, App.Names(menu.libManager.unitBox));
 
-                ClickLink(menu, "StorePlatformLink", "StorePlatformLink_LinkClicked");
+                App.ClickLink(menu, "StorePlatformLink", "StorePlatformLink_LinkClicked");
                 PlatformWindow window = Open<PlatformWindow>();
                 CheckBox[] boxes = Enumerable.Range(0, AccountInfo.allPlatforms.Length).Select(i => Get<CheckBox>(window, "PlatformBox" + i)).ToArray();
                 Assert.Equal(AccountInfo.allPlatforms, boxes.Select(b => b.Text));
@@ -177,13 +137,13 @@ namespace SolraRix.Tests
                 Get<Button>(window, "saveButton").PerformClick();
                 Assert.True(window.IsDisposed);
 
-                Assert.Equal(new[] { "Solar System" }, Names(menu.storeManager.unitBox));
-                Assert.Equal(new[] { "Solar System" }, Names(menu.libManager.unitBox));
+                Assert.Equal(new[] { "Solar System" }, App.Names(menu.storeManager.unitBox));
+                Assert.Equal(new[] { "Solar System" }, App.Names(menu.libManager.unitBox));
                 Assert.Equal("Pico", App.Field<LinkLabel>(menu, "StorePlatformLink").Text);
                 Assert.Equal("Pico", App.Field<LinkLabel>(menu, "LibPlatformLink").Text);
 
                 // The library's link opens the same choice, ticked as saved.
-                ClickLink(menu, "LibPlatformLink", "StorePlatformLink_LinkClicked");
+                App.ClickLink(menu, "LibPlatformLink", "StorePlatformLink_LinkClicked");
                 window = Open<PlatformWindow>();
                 Assert.Equal(new[] { "Pico" }, Enumerable.Range(0, AccountInfo.allPlatforms.Length)
                     .Select(i => Get<CheckBox>(window, "PlatformBox" + i)).Where(b => b.Checked).Select(b => b.Text));
@@ -198,13 +158,13 @@ namespace SolraRix.Tests
         [Fact]
         public void TeachersAddUnitLinkAddsAndRemovesTheUnit()
         {
-            CloseWindows();
+            App.CloseWindows();
             MainMenu menu = App.Start("teacher", "teacher");
-            Select(menu, "Solar System");
+            App.Select(menu, "Solar System");
             App.Ui(() =>
             {
                 Assert.Equal(System.Drawing.Color.White, menu.storeManager.FindLviByID(menu.units[1], menu.storeManager.unitBox).ForeColor);
-                ClickLink(menu, "LessonPlanLink", "LessonPlanLink_LinkClicked");
+                App.ClickLink(menu, "LessonPlanLink", "LessonPlanLink_LinkClicked");
                 AddUnitToLessonPlan window = Open<AddUnitToLessonPlan>();
                 Assert.Equal("Life and Earth", Get<Label>(window, "LessonName0").Text);
                 Assert.True(Get<Button>(window, "LessonAdd0").Visible);
@@ -241,11 +201,11 @@ namespace SolraRix.Tests
         [Fact]
         public void AuthorizationLinkShowsTheHelpInAScrollingWindow()
         {
-            CloseWindows();
+            App.CloseWindows();
             MainMenu menu = App.Start("teacher", "teacher");
             App.Ui(() =>
             {
-                ClickLink(menu, "AuthorizationLink", "AuthorizationLink_LinkClicked");
+                App.ClickLink(menu, "AuthorizationLink", "AuthorizationLink_LinkClicked");
                 MessageWindowLong window = Open<MessageWindowLong>();
                 TextBox text = Get<TextBox>(window, "messageBox");
                 Assert.True(text.Multiline && text.ReadOnly);
