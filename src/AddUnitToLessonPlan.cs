@@ -21,12 +21,16 @@ namespace SolraRix
         public static extern bool ReleaseCapture();
         [DllImport("gdi32.dll")]
         private static extern IntPtr AddFontMemResourceEx(IntPtr pbFont, uint cbFont, IntPtr pdv, [In] ref uint pcFonts);
+        [DllImport("gdi32.dll")]
+        private static extern bool RemoveFontMemResourceEx(IntPtr fh);
 
         public const int WM_NCLBUTTONDOWN = 0xA1;
         public const int HT_CAPTION = 0x2;
 
         private MainMenu mainMenu;
         private PrivateFontCollection pfc = new PrivateFontCollection();
+        // The font blocks and GDI font handles of this window, released when it is disposed.
+        private List<IntPtr> fontData = new List<IntPtr>(), fontHandles = new List<IntPtr>();
         private ListView StoreBox, LibBox;
         private TeacherInfo teacher;
         private UnitInfo unit;
@@ -154,8 +158,7 @@ namespace SolraRix
 
         /// <summary>
         /// The font bytes are copied to unmanaged memory and the same block is given to both the
-        /// PrivateFontCollection and GDI, so it has to stay allocated while either one uses the
-        /// font.
+        /// PrivateFontCollection and GDI, so it stays allocated until the window is disposed.
         /// </summary>
         public void InitCustomLabelFont(byte[] font)
         {
@@ -164,9 +167,10 @@ namespace SolraRix
             IntPtr data = Marshal.AllocCoTaskMem(fontLength);
             Marshal.Copy(fontdata, 0, data, fontLength);
             pfc.AddMemoryFont(data, fontLength);
+            fontData.Add(data);
             uint cFonts = 0;
             // cFonts receives the number of fonts GDI installed from the block.
-            AddFontMemResourceEx(data, (uint)fontdata.Length, IntPtr.Zero, ref cFonts);
+            fontHandles.Add(AddFontMemResourceEx(data, (uint)fontdata.Length, IntPtr.Zero, ref cFonts));
         }
         private void pictureBox1_Click(object sender, EventArgs e)
         {
@@ -376,6 +380,12 @@ namespace SolraRix
             if (disposing && components != null)
                 components.Dispose();
             base.Dispose(disposing);
+            if (disposing)
+            {
+                pfc.Dispose();
+                fontHandles.ForEach(handle => RemoveFontMemResourceEx(handle));
+                fontData.ForEach(Marshal.FreeCoTaskMem);
+            }
         }
 
         private void InitializeComponent()

@@ -41,7 +41,7 @@ namespace SolraRix
                 {
                     mainMenu.UpdateBackgroundText("'" + unitInfo.Name + "' is already installed");
                     Machine.InsertUnit(build, "Installed", Machine.machine, build.InstallPath + build.PlayExe);
-                    build.installations.Add(new Installation("Downloaded", Machine.machine, build.GetInstallationPath(Machine.machine)));
+                    build.installations.Add(new Installation("Installed", Machine.machine, build.GetInstallationPath(Machine.machine)));
                     Thread.Sleep(3000);
                     return true;
                 }
@@ -54,13 +54,14 @@ namespace SolraRix
 
                     mainMenu.UpdateBackgroundText("Downloading '" + unitInfo.Name + "' (" + (i + 1) + "/" + files.Length + ")");
 
-                    // DownloadFile returns -1 on cancel or error, and any value of zero or less
-                    // stops the whole build, leaving earlier files on disk.
+                    // DownloadFile returns the running total including this file, or -1 on cancel
+                    // or error; any value of zero or less stops the whole build, leaving earlier
+                    // files on disk.
                     long progress = DownloadFile("pcfiles", files[i], Machine.pcPath, totalProgress, build.FileSize, mainMenu, true);
 
                     if (progress > 0)
                     {
-                        totalProgress += progress;
+                        totalProgress = progress;
                     }
                     else
                     {
@@ -289,8 +290,9 @@ namespace SolraRix
                             memoryStream.Read(downloadBytesInChunk, 0, downloadBytesInChunk.Length);
 
                             // The file is reopened for every chunk and written at startPosition,
-                            // so the chunks land in order at their own offsets.
-                            using (FileStream outputStream = new FileStream(outputPath, FileMode.OpenOrCreate))
+                            // so the chunks land in order at their own offsets; the first chunk
+                            // empties a file left from before.
+                            using (FileStream outputStream = new FileStream(outputPath, startPosition == 0 ? FileMode.Create : FileMode.OpenOrCreate))
                             {
                                 outputStream.Position = startPosition;
                                 outputStream.Write(downloadBytesInChunk, 0, downloadBytesInChunk.Length);

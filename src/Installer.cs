@@ -48,13 +48,13 @@ namespace SolraRix
 					Program.AllowToRun(startInfo.FileName);
 					process.Start();
 					// The polls match on the setup file name without its extension, since
-					// Process.GetProcessesByName takes a name without ".exe"; a name like
-					// "a.b.exe" is cut at the first dot.
+					// Process.GetProcessesByName takes a name without ".exe"; a setup that has
+					// already exited counts as started.
 					do
 					{
 						Thread.Sleep(1000); //wait until the installation process has started
 					}
-					while (!CheckProcess(true, build.SetupExe.Split('.')[0]));
+					while (!process.HasExited && !CheckProcess(true, Path.GetFileNameWithoutExtension(build.SetupExe)));
 					mainMenu.UpdateBackgroundText("Waiting for '" + unitInfo.Name + "' to finish installing");
 					// This loop only ends once no process of that name remains, so any other
 					// process with the same name also keeps it waiting.
@@ -62,7 +62,14 @@ namespace SolraRix
 					{
 						Thread.Sleep(1000); //wait until the installation process has finished
 					}
-					while (!CheckProcess(false, build.SetupExe.Split('.')[0]));
+					while (!CheckProcess(false, Path.GetFileNameWithoutExtension(build.SetupExe)));
+					// A setup that was cancelled or failed leaves no play program, and the build
+					// stays downloaded.
+					if (!File.Exists(build.InstallPath + build.PlayExe))
+					{
+						mainMenu.UpdateBackgroundText("'" + unitInfo.Name + "' was not installed");
+						return false;
+					}
 					// The install path stored here is built from InstallPath and PlayExe, which
 					// IsInstalled later checks with File.Exists.
 					Machine.UpdateUnit(build, "Installed", Machine.machine, build.InstallPath + build.PlayExe);  //Update the database to reflect as "Installed"
@@ -98,12 +105,14 @@ namespace SolraRix
 					string uninstaller = build.GetInstallationPath(Machine.machine).Replace(build.PlayExe, "unins000.exe");
 					if (File.Exists(uninstaller))
 					{
-						Process.Start(uninstaller);
+						Process uninstall = Process.Start(uninstaller);
+						// An uninstaller that has already exited, or handed off to another
+						// process, counts as started.
 						do
 						{
 							Thread.Sleep(1000); //wait until the uninstallation process has started
 						}
-						while (!CheckProcess(true, "unins000"));
+						while (!uninstall.HasExited && !CheckProcess(true, "unins000"));
 
 						mainMenu.UpdateBackgroundText("Waiting for '" + unitInfo.Name + "' to finish uninstalling");
 						do

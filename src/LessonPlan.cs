@@ -366,9 +366,9 @@ namespace SolraRix
 
 
         /// <summary>
-        /// Exchanges the units at oldi and newi rather than shifting the ones in between. Both must
-        /// be valid indices into units; the server is told first and the local swap runs only after
-        /// an ok reply.
+        /// Exchanges the units at oldi and newi rather than shifting the ones in between, and every
+        /// student's nodes with them. Both must be valid indices into units; the server is told
+        /// first and the local swap runs only after an ok reply.
         /// </summary>
         public bool SwapUnitPlacement(UnitInfo unit, int oldi, int newi)
         {
@@ -406,6 +406,14 @@ namespace SolraRix
                     // reorder. The catch then returns false.
                     this.units[oldi] = this.units[newi];
                     this.units[newi] = temp;
+                    // Each student's node list keeps the units' order.
+                    for (int i = 0; i < students.Count; i++)
+                    {
+                        List<StudentLessonNode> nodes = students[i].GetStudentLesson(this).nodes;
+                        StudentLessonNode node = nodes[oldi];
+                        nodes[oldi] = nodes[newi];
+                        nodes[newi] = node;
+                    }
                     return true;
                 }
 

@@ -57,7 +57,11 @@ namespace SolraRix
         {
             // The timeout is passed on divided by 100, so a value of 500 reaches the process as 5.
             VALVIVELProcess process = new VALVIVELProcess(mainMenu.unitInfo, mainMenu.build, type, timeout/100);
-            processes.Add(process);
+            // The queue is shared with the worker thread, so every change to it holds its lock.
+            lock (processes)
+            {
+                processes.Add(process);
+            }
             ProcessBox.Items.Add(process.unit.Name);
             ProcessBox.Items[ProcessBox.Items.Count - 1].SubItems.Add(process.type);
             ProcessBox.Items[ProcessBox.Items.Count - 1].SubItems.Add(process.build.Platform);
@@ -68,7 +72,9 @@ namespace SolraRix
             mainMenu.storeManager.SetEnabledButtons(process.unit.Name, false, false, false, false);
             mainMenu.libManager.SetEnabledButtons(process.unit.Name, false, false, false, false);
 
-            if (!isRunning)
+            // The worker is started only when it is not busy; a job queued while its last run is
+            // ending is started by MainMenu's UnitThreadWorker_RunWorkerCompleted.
+            if (!UnitThreadWorker.IsBusy)
             {
                 UnitThreadWorker.RunWorkerAsync();
             }
@@ -77,13 +83,19 @@ namespace SolraRix
         {
             isRunning = true;
             // Jobs queued while this loop runs are picked up by it, because StartProcess starts
-            // the worker only when isRunning is false.
+            // the worker only when it is not busy.
             while(processes.Count > 0)
             {
                 // The job is taken off the queue before it runs, so reorder and remove actions
                 // only ever touch waiting jobs, never the one in progress.
-                VALVIVELProcess process = processes[0];
-                processes.RemoveAt(0);
+                VALVIVELProcess process;
+                lock (processes)
+                {
+                    if (processes.Count == 0)
+                        break;
+                    process = processes[0];
+                    processes.RemoveAt(0);
+                }
                 runningProcess = process;
                 // An abort stops only the job that was running when it was clicked.
                 cancelling = false;
@@ -104,8 +116,6 @@ namespace SolraRix
                 AbortButton.Visible = false;
                 cancelling = false;
             });
-            // isRunning is cleared after the final UI update is posted, so a job queued in this
-            // gap can start a new worker run.
             isRunning = false;
             runningProcess = null;
         }
@@ -215,25 +225,34 @@ namespace SolraRix
             AbortButton.Visible = false;
         }
         /// <summary>
-        /// Remove then Insert moves the selected job to the front of the queue; if nothing is
-        /// selected, null is inserted.
+        /// Remove then Insert moves the selected job to the front of the queue; a job no longer
+        /// waiting (started, finished or removed), or no selection, moves nothing.
         /// </summary>
         public void MoveProcessToTop()
         {
-            processes.Remove(selectedProcess);
-            processes.Insert(0, selectedProcess);
-            updateProcessBox();
+            lock (processes)
+            {
+                if (processes.Remove(selectedProcess))
+                    processes.Insert(0, selectedProcess);
+                updateProcessBox();
+            }
         }
         public void MoveProcessToBottom()
         {
-            processes.Remove(selectedProcess);
-            processes.Add(selectedProcess);
-            updateProcessBox();
+            lock (processes)
+            {
+                if (processes.Remove(selectedProcess))
+                    processes.Add(selectedProcess);
+                updateProcessBox();
+            }
         }
         public void RemoveProcess()
         {
-            processes.Remove(selectedProcess);
-            updateProcessBox();
+            lock (processes)
+            {
+                processes.Remove(selectedProcess);
+                updateProcessBox();
+            }
             // The removed job is no longer selectable, so its links are hidden.
             ToggleProcessPanel(false, false);
         }

@@ -162,18 +162,19 @@ namespace SolraRix
             Runtime.Text = mainMenu.unitInfo.Runtime;
 
             AgeLabel.Visible = true;
-            Age.Text = mainMenu.unitInfo.GetCategory("Age Group").Name;
+            Age.Text = mainMenu.unitInfo.GetCategory("Age Group")?.Name ?? "Not Found";
             Age.Visible = true;
                 
             SubjectLabel.Visible = true;
             Subject.Visible = true;
-            Subject.Text = mainMenu.unitInfo.GetCategory("Subject").Name;
+            Subject.Text = mainMenu.unitInfo.GetCategory("Subject")?.Name ?? "Not Found";
 
             CategoryLabel.Visible = true;
             Category.Visible = true;
             // A WinForms label treats '&' as a mnemonic prefix by default, so each '&' is doubled.
-            // Without this, "Arts & Crafts" would show without the ampersand.
-            Category.Text = mainMenu.unitInfo.GetCategory("Category").Name.Replace("&", "&&");
+            // Without this, "Arts & Crafts" would show without the ampersand. A missing category
+            // shows as in the list.
+            Category.Text = mainMenu.unitInfo.GetCategory("Category")?.Name.Replace("&", "&&") ?? "Not Found";
 
             Category sub = mainMenu.unitInfo.GetCategory("Subcategory");
             if(sub != null){
@@ -603,10 +604,10 @@ namespace SolraRix
                     if(updatedUnit == mainMenu.unitInfo && updatedBuild == mainMenu.build){
                         SetVisibleButtons(updatedUnit.Name,true, false, false, false);
                     }
-                    ListViewItem lvi = FindListItem(updatedUnit.Name);
                     // The row leaves the library only when the whole unit, not just this build, is
                     // back to not downloaded. From the store page, the library's list is the one
-                    // edited.
+                    // searched and edited.
+                    ListViewItem lvi = isStore ? mainMenu.libManager.FindListItem(updatedUnit.Name) : FindListItem(updatedUnit.Name);
                     if(lvi != null && updatedUnit.GetStatus() == "Not Downloaded"){
                         if(isStore)mainMenu.libManager.unitBox.Items.Remove(lvi);
                         else unitBox.Items.Remove(lvi);
@@ -622,14 +623,14 @@ namespace SolraRix
                             SetVisibleButtons(mainMenu.unitInfo.Name, true, false, true, true);
                     }
                     
-                    ListViewItem lvi = FindListItem(updatedUnit.Name);
+                    ListViewItem lvi = isStore ? mainMenu.libManager.FindListItem(updatedUnit.Name) : FindListItem(updatedUnit.Name);
                     // A unit that just became downloaded or installed gets a library row if it has
                     // none yet.
                     if(lvi == null){
                         lvi = new ListViewItem(updatedUnit.Name);
-                        lvi.SubItems.Add(updatedUnit.GetCategory("Subject").Name);
-                        lvi.SubItems.Add(updatedUnit.GetCategory("Category").Name);
-                        lvi.SubItems.Add(updatedUnit.GetCategory("Age Group").Name);
+                        lvi.SubItems.Add(updatedUnit.GetCategory("Subject")?.Name ?? "Not Found");
+                        lvi.SubItems.Add(updatedUnit.GetCategory("Category")?.Name ?? "Not Found");
+                        lvi.SubItems.Add(updatedUnit.GetCategory("Age Group")?.Name ?? "Not Found");
                         if(isStore)mainMenu.libManager.unitBox.Items.Add(lvi);
                         else unitBox.Items.Add(lvi);       
                         SetLviColor(lvi,mainMenu.unitInfo);          
@@ -639,12 +640,12 @@ namespace SolraRix
                     if(updatedUnit == mainMenu.unitInfo && updatedBuild == mainMenu.build){
                         SetVisibleButtons(updatedUnit.Name,false, true, true, false);
                     }
-                    ListViewItem lvi = FindListItem(updatedUnit.Name);
+                    ListViewItem lvi = isStore ? mainMenu.libManager.FindListItem(updatedUnit.Name) : FindListItem(updatedUnit.Name);
                     if(lvi == null){
                         lvi = new ListViewItem(updatedUnit.Name);
-                        lvi.SubItems.Add(updatedUnit.GetCategory("Subject").Name);
-                        lvi.SubItems.Add(updatedUnit.GetCategory("Category").Name);
-                        lvi.SubItems.Add(updatedUnit.GetCategory("Age Group").Name);
+                        lvi.SubItems.Add(updatedUnit.GetCategory("Subject")?.Name ?? "Not Found");
+                        lvi.SubItems.Add(updatedUnit.GetCategory("Category")?.Name ?? "Not Found");
+                        lvi.SubItems.Add(updatedUnit.GetCategory("Age Group")?.Name ?? "Not Found");
                         if(isStore)mainMenu.libManager.unitBox.Items.Add(lvi);
                         else unitBox.Items.Add(lvi);  
                         SetLviColor(lvi,mainMenu.unitInfo);         

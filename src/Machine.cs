@@ -153,9 +153,13 @@ namespace SolraRix
 		public static void AddDownload(int buildID)
 		{
 			DownloadInfo[] downloads = GetDownloads();
-			// GetDownloads returns null on any failure, which is treated as an empty list here, so
-			// a failed read makes the POST replace the stored list with this one entry.
-			if(downloads != null)
+			// GetDownloads returns null on any failure; the stored list is then left as it is
+			// rather than replaced with this one entry.
+			if(downloads == null)
+			{
+				return;
+			}
+			else
 			{
 				foreach(DownloadInfo download in downloads)
 				{
@@ -166,7 +170,7 @@ namespace SolraRix
                     }
 				}
 			}
-			var list = downloads != null ? downloads.ToList() : new List<DownloadInfo>();
+			var list = downloads.ToList();
 			DateTime date = DateTime.Now;
 			// The date is local time with its offset, e.g. "2000-01-02T03:04:05.678+01:00".
 			string dateString = date.ToString("yyyy-MM-ddTHH:mm:ss.fffK");
@@ -180,9 +184,9 @@ namespace SolraRix
 				httpWebRequest.Headers.Add("Authorization", "Bearer " + Account.nexusToken);
 				var serializer = new JavaScriptSerializer();
 
-				string value = "value=" + serializer.Serialize(list);
+				string value = "value=" + WebUtility.UrlEncode(serializer.Serialize(list));
 
-				// The body is encoded as ASCII, so characters outside it turn into "?".
+				// ASCII is enough because UrlEncode has already escaped every non-ASCII character.
 				var data = Encoding.ASCII.GetBytes(value);
 				httpWebRequest.ContentLength = data.Length;
 
@@ -285,7 +289,7 @@ namespace SolraRix
 				}
 				var serializer = new JavaScriptSerializer();
 
-				string value = "value=" + serializer.Serialize(libList);
+				string value = "value=" + WebUtility.UrlEncode(serializer.Serialize(libList));
 				Console.WriteLine("Json Converted: " + value);
 
 				var data = Encoding.ASCII.GetBytes(value);

@@ -263,6 +263,7 @@ namespace SolraRix
             backgroundWorker2.DoWork += backgroundWorker2_DoWork;
             UnitThreadWorker = new BackgroundWorker();
             UnitThreadWorker.DoWork += UnitThreadWorker_DoWork;
+            UnitThreadWorker.RunWorkerCompleted += UnitThreadWorker_RunWorkerCompleted;
             // 
             // MainMenu
             // 

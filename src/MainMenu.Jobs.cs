@@ -175,6 +175,13 @@ namespace SolraRix
             processManager.RunThread();
         }
 
+        /// <summary>Starts the queue again when a job was queued while its last run was ending.</summary>
+        private void UnitThreadWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (processManager.processes.Count > 0)
+                UnitThreadWorker.RunWorkerAsync();
+        }
+
         /// <summary>
         /// Queues a job for the unit and build on screen; mobile builds run the "APK" jobs. A
         /// disabled button (no subscription, machine limit reached, job already queued) starts

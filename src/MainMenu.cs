@@ -41,7 +41,8 @@ namespace SolraRix
             {
                 // Family 3 is used for the selected tab and family 0 for the rest. When fewer than
                 // four fonts are loaded, the selected tab gets family 0 at size 9 like the others.
-                // When none are loaded, the fonts stay as they are.
+                // When none are loaded, the fonts stay as they are. A replaced font is disposed.
+                Font oldFont = tabs[i].Font;
                 if(tabs[i] == newTab && pfc.Families.Length >= 4)
                 {
                     tabs[i].Font = new Font(pfc.Families[3], 10);
@@ -51,6 +52,8 @@ namespace SolraRix
                     if(pfc.Families.Length >= 1)
                         tabs[i].Font = new Font(pfc.Families[0], 9);
                 }
+                if(tabs[i].Font != oldFont)
+                    oldFont.Dispose();
             }
             curTab = newTab;
         }

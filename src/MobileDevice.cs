@@ -307,8 +307,9 @@ namespace SolraRix
             if (deviceInfo.make == "Pico")
             {
                 // On Pico, the token is taken to carry a trailing "G" unit. The value is truncated
-                // to an int before comparing it with FileSize, so 3.9G counts as 3.
-                if (float.TryParse(tempMemory[18].Trim('G'), out convertedTempMemory))
+                // to an int before comparing it with FileSize, so 3.9G counts as 3. Output too
+                // short to hold it fails the check.
+                if (tempMemory.Length > 18 && float.TryParse(tempMemory[18].Trim('G'), out convertedTempMemory))
                 {
                     //Return if there is enough space
                     return ((int)convertedTempMemory > build.FileSize);
@@ -323,7 +324,7 @@ namespace SolraRix
             {
                 // On Oculus Go, the token is compared without any unit conversion, so FileSize
                 // must use the same unit that df prints there.
-                if (float.TryParse(tempMemory[41], out convertedTempMemory))
+                if (tempMemory.Length > 41 && float.TryParse(tempMemory[41], out convertedTempMemory))
                 {
                     Console.WriteLine(convertedTempMemory);
                     Console.WriteLine(build.FileSize);
@@ -510,9 +511,10 @@ namespace SolraRix
                     responseString = streamReader.ReadToEnd();
                 }
 
-                // Success here means the literal text {"id"} appears in the response body. Any
+                // Success here means the response body holds the new device's "id" field. Any
                 // other body returns false.
-                if(responseString.Contains(@"{""id""}")){
+                if(responseString.Contains(@"""id""")){
+
                     return true;
                 }
             }

@@ -401,14 +401,13 @@ namespace SolraRix
                     // pair the lesson with the node
                     studentLesson.nodes[i] = studentLessonNodes[i];
                 }
+                return true;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Error: " + ex.Message);
             }
 
-            // This always returns false, even when the nodes load, so callers cannot use the
-            // result.
             return false;
         }
         /// <summary>

@@ -34,7 +34,8 @@ namespace SolraRix
             {
                 if(nodes[i].UnitID == unit.UnitID)
                 {
-                    nodes.RemoveAt(i);
+                    // The next node moves into this index, so it is looked at again.
+                    nodes.RemoveAt(i--);
                 }
             }
         }

@@ -85,7 +85,7 @@ def drop_progress(**match):
     state["progress"] = [n for n in state["progress"] if any(n[k] != v for k, v in match.items())]
 
 
-def peltevo(method, path, form, raw, me):
+def peltevo(method, path, form, me):
     if method == "GET" and path == "/units":
         return state["units"]
     m = re.fullmatch(r"/kvstore/([^/]+)", path)
@@ -94,13 +94,12 @@ def peltevo(method, path, form, raw, me):
         if method == "GET":
             return {"value": store.get(m.group(1), "[]")}
         if method == "POST":
-            # The client posts "value=" + raw JSON text: take what follows, percent-unquote only.
-            store[m.group(1)] = urllib.parse.unquote(raw.partition("value=")[2])
+            store[m.group(1)] = form.get("value", "")
             return OK
     raise Fail(404, "Not found")
 
 
-def devicehub(method, path, form, raw, me):
+def devicehub(method, path, form, me):
     devices = state["devices"].setdefault(me["username"], [])
     if method == "GET" and path == "/devices":
         return devices
@@ -111,8 +110,9 @@ def devicehub(method, path, form, raw, me):
             same[0].update(fields)
         else:
             ids = [int(d["id"]) for ds in state["devices"].values() for d in ds]
-            devices.append(dict(fields, id=str(max(ids + [0]) + 1)))
-        return '{"id"}'  # the client counts a reply holding this literal text as success
+            same = [dict(fields, id=str(max(ids + [0]) + 1))]
+            devices.append(same[0])
+        return {"id": same[0]["id"]}
     if method == "POST" and path in ("/devices/remove", "/devices/change-name"):
         found = [d for d in devices if d["id"] == form.get("id")]
         if not found:
@@ -125,7 +125,7 @@ def devicehub(method, path, form, raw, me):
     raise Fail(404, "Not found")
 
 
-def lessons(method, path, form, raw, me):
+def lessons(method, path, form, me):
     m = re.fullmatch(r"/lessonplans/([^/]+)/(units|students)(?:/(add|remove|reorder))?", path)
     if not m:
         raise Fail(404, "Not found")
@@ -174,7 +174,7 @@ def lessons(method, path, form, raw, me):
     return OK
 
 
-def lessons_data(method, path, form, raw, me):
+def lessons_data(method, path, form, me):
     mine = me["UserID"]
     m = re.fullmatch(r"/relationships/(?:(teacher)/([^/]+)/students|(student)/([^/]+)/teachers)(?:/([^/]+))?", path)
     if m:
@@ -238,7 +238,7 @@ def lessons_data(method, path, form, raw, me):
     raise Fail(404, "Not found")
 
 
-def test_call(method, path, form, raw, me):
+def test_call(method, path, form, me):
     if method == "POST" and path == "/__test/reset":
         load()
         return OK
@@ -279,7 +279,7 @@ class Handler(BaseHTTPRequestHandler):
                 if path == "/peltevo/api/v1/auth/login" and self.command == "POST":
                     return self.reply(200, sign_in(form))
                 if path.startswith("/peltevo/api/v1/__test/"):
-                    return self.reply(200, test_call(self.command, path[len("/peltevo/api/v1"):], form, raw, None))
+                    return self.reply(200, test_call(self.command, path[len("/peltevo/api/v1"):], form, None))
                 for prefix, handler, kind in SERVICES:
                     if path.startswith(prefix + "/"):
                         auth = self.headers.get("Authorization", "")
@@ -287,7 +287,7 @@ class Handler(BaseHTTPRequestHandler):
                         if session is None or session[0] != kind:
                             raise Fail(401, "Unauthorized")
                         me = account("username", session[1])
-                        return self.reply(200, handler(self.command, path[len(prefix):], form, raw, me))
+                        return self.reply(200, handler(self.command, path[len(prefix):], form, me))
                 raise Fail(404, "Not found")
         except Fail as e:
             self.reply(e.code, {"message": str(e)})

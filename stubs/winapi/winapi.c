@@ -1,8 +1,9 @@
 /*
- * Stands in for the three Windows API functions that AddUnitToLessonPlan.cs imports, which Mono on
- * Linux does not have: gdi32 AddFontMemResourceEx (Mono maps gdi32 to libgdiplus, which lacks it,
- * so the form's constructor throws EntryPointNotFoundException) and user32 ReleaseCapture and
- * SendMessage (no user32 at all; the form calls them to drag its borderless window).
+ * Stands in for the four Windows API functions that AddUnitToLessonPlan.cs imports, which Mono on
+ * Linux does not have: gdi32 AddFontMemResourceEx and RemoveFontMemResourceEx (Mono maps gdi32 to
+ * libgdiplus, which lacks them, so the form's constructor throws EntryPointNotFoundException) and
+ * user32 ReleaseCapture and SendMessage (no user32 at all; the form calls them to drag its
+ * borderless window).
  * SolraRix.exe.config maps gdi32.dll and user32.dll here with <dllmap os="!windows">; on Windows the
  * real DLLs are used. The form's fonts reach it through PrivateFontCollection (libgdiplus), so
  * AddFontMemResourceEx keeps GDI's bookkeeping only: it counts the fonts in the block and hands back
@@ -62,6 +63,19 @@ void *AddFontMemResourceEx(void *pbFont, uint32_t cbFont, void *pdv, uint32_t *p
     b->next = blocks;
     blocks = b;
     return b;
+}
+
+/* BOOL RemoveFontMemResourceEx(HANDLE h): forgets the block; 0 for a handle it never gave. */
+int32_t RemoveFontMemResourceEx(void *h)
+{
+    for (struct font_block **p = &blocks; *p != NULL; p = &(*p)->next) {
+        if (*p == h) {
+            *p = (*p)->next;
+            free(h);
+            return 1;
+        }
+    }
+    return 0;
 }
 
 /* BOOL ReleaseCapture(void): Mono's WinForms keeps its own capture, so there is none here to release. */

@@ -130,11 +130,13 @@ namespace SolraRix.Tests
                 .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
         }
 
-        /// <summary>A test's own call to the peltevo stand-in (test-only requests such as setting a subscription).</summary>
+        /// <summary>A test's own call to the peltevo stand-in (test-only requests such as setting a subscription), as the signed-in account.</summary>
         public static string Service(string path, string form)
         {
             var request = (HttpWebRequest)WebRequest.Create(Program.PeltevoApi + path);
+            request.Headers.Add("Authorization", "Bearer " + Account.nexusToken);
             request.Method = "POST";
+
             request.ContentType = "application/x-www-form-urlencoded";
             byte[] data = Encoding.ASCII.GetBytes(form);
             request.ContentLength = data.Length;

@@ -320,6 +320,13 @@ namespace SolraRix.Tests
             Assert.Equal(new[] { "com.RennoMex.Orbits" }, Packages(Pico));
             Assert.Contains("com.PelteVo.WaterCycle", Packages("R5CT20ABCDE"));
             AssertRecords(301, "R5CT20ABCDE:Installed", Machine.machine + ":Downloaded");
+            // Once unplugged, the Pico answers df with a short error, which fails its storage check.
+            DeviceInfo pico = menu.deviceManager.devices.Single(d => d.serial == Pico);
+            Assert.Equal("Pico", pico.make);
+            Edit(s => Unplug(s, Pico));
+            Assert.False(MobileDevice.CheckStorage(menu.units[1].builds.Single(b => b.Platform == "Pico"), pico));
+
+
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -224,8 +225,10 @@ namespace SolraRix.Tests
                     queue.ProcessBox.Items[1].Selected = true;
                     App.ClickLink(menu, "RemoveLabel", "RemoveLabel_LinkClicked");
                     Assert.Equal(new[] { "Cells", "Water Cycle", "Solar System" }, App.Rows(queue.ProcessBox).Select(r => r.Split('|')[0]));
-                    // The removed job's links don't stay on offer (Move to top would queue it again).
+                    // The removed job's links don't stay on offer, and Move to top doesn't queue it again.
                     Assert.False(queue.TopLabel.Visible || queue.BottomLabel.Visible || queue.RemoveLabel.Visible);
+                    App.ClickLink(menu, "TopLabel", "TopLabel_LinkClicked");
+                    Assert.Equal(new[] { "Water Cycle", "Solar System" }, queue.processes.Select(p => p.unit.Name));
 
                     Click(menu, "AbortButton_Click", queue.AbortButton);
                     Assert.True(queue.cancelling);
@@ -245,8 +248,103 @@ namespace SolraRix.Tests
             App.Ui(() => Assert.Equal("No processes running", queue.BackgroundText.Text));
         }
 
+        /// <summary>Two jobs queued at once (Solar System's two builds), before the queue's worker has begun, both run.</summary>
+        [Fact]
+        public void JobsQueuedTogetherAllRun()
+        {
+            MainMenu menu = App.StartSubscribed();
+            App.Select(menu, "Solar System");
+            // The thread pool is kept busy, as on a loaded machine, so the worker can't begin in between.
+            var hold = new ManualResetEvent(false);
+            for (int i = 0; i < 50; i++) ThreadPool.QueueUserWorkItem(_ => hold.WaitOne());
+            try
+            {
+                App.Ui(() =>
+                {
+                    menu.processManager.StartProcess("APK Download", 0);
+                    menu.build = menu.unitInfo.builds[1];
+                    menu.processManager.StartProcess("APK Download", 0);
+                });
+            }
+            finally
+            {
+                hold.Set();
+            }
+            Done(menu);
+
+            Assert.Equal(new[] { 201, 202 }, Machine.GetDownloads().Select(d => d.BuildID).OrderBy(id => id));
+        }
+
+
+        /// <summary>
+        /// A build of three files shows its progress up to 100%, and each file replaces an older, larger
+        /// one of its name.
+        /// </summary>
+        [Fact]
+        public void DownloadOfSeveralFilesCountsEachOnce()
+        {
+            MainMenu menu = App.StartSubscribed();
+            PCBuild pc = Cells(menu);
+            pc.blob = new[] { pc.SetupExe, pc.SetupExe, pc.SetupExe };
+            pc.FileSize *= 3;
+            Directory.CreateDirectory(Machine.pcPath);
+            File.WriteAllBytes(Machine.pcPath + pc.SetupExe, new byte[300000]);
+            int most = 0;
+            Select(menu, "Cells", "Vive, Rift, WMR");
+            App.Ui(() =>
+            {
+                menu.processManager.ProgressText.TextChanged += (s, e) => most = Math.Max(most, int.Parse(menu.processManager.ProgressText.Text.TrimEnd('%')));
+                Click(menu, "Action1_Click", menu.storeManager.Action1);
+            });
+            Done(menu);
+            Assert.Equal(100, most);
+            Assert.Equal(200000, new FileInfo(Machine.pcPath + pc.SetupExe).Length);
+            Assert.Equal("Installed", Records(101).Single().Status);
+        }
+
+        /// <summary>
+        /// A setup that exits at once (here one named with a second dot) ends the install, and a setup
+        /// that installed nothing leaves the build downloaded.
+        /// </summary>
+        [Fact]
+        public void FailedSetupLeavesTheBuildDownloaded()
+        {
+            MainMenu menu = App.StartSubscribed();
+            PCBuild pc = Cells(menu);
+            Machine.InsertUnit(pc, "Downloaded", Machine.machine, "");
+            Directory.CreateDirectory(Machine.pcPath);
+            File.Copy("/bin/false", Machine.pcPath + "cells.setup.exe");
+            menu = App.Start("teacher", "teacher", reset: false);
+            ((PCBuild)menu.units[0].builds[0]).SetupExe = "cells.setup.exe";
+            Select(menu, "Cells", "Vive, Rift, WMR");
+            App.Ui(() => Click(menu, "Action1_Click", menu.storeManager.Action1));
+            Done(menu);
+            Assert.Equal("Downloaded", Records(101).Single().Status);
+            App.Ui(() => Assert.Equal("Downloaded", menu.storeManager.Status.Text));
+        }
+
+        /// <summary>An uninstaller that is done before the first poll (here a script) still ends the uninstall.</summary>
+        [Fact]
+        public void QuickUninstallerEndsTheUninstall()
+        {
+            MainMenu menu = App.Start("teacher", "teacher");
+            PCBuild pc = Cells(menu);
+            Directory.CreateDirectory(pc.InstallPath);
+            File.WriteAllText(pc.InstallPath + pc.PlayExe, "");
+            File.WriteAllText(pc.InstallPath + "unins000.exe", "#!/bin/sh\nrm \"$(dirname \"$0\")/" + pc.PlayExe + "\"\n");
+            Process.Start("chmod", "+x \"" + pc.InstallPath + "unins000.exe\"").WaitForExit();
+            Machine.InsertUnit(pc, "Installed", Machine.machine, pc.InstallPath + pc.PlayExe);
+            menu = App.Start("teacher", "teacher", reset: false);
+            Select(menu, "Cells", "Vive, Rift, WMR");
+            App.Ui(() => Click(menu, "Action3_Click", menu.storeManager.Action3));
+            Done(menu);
+            Assert.False(File.Exists(pc.InstallPath + pc.PlayExe));
+            Assert.Equal("Downloaded", Records(101).Single().Status);
+        }
+
         [Fact]
         public void LessonAndAssessmentLinksFetchThePdfsOnceAndOpenThem()
+
         {
             MainMenu menu = App.Start("teacher", "teacher");
             string log = Environment.GetEnvironmentVariable("SOLRARIX_OPENED") ?? "/tmp/solrarix-opened.log";

@@ -97,5 +97,38 @@ namespace SolraRix.Tests
             Assert.Empty(App.Names(menu.libManager.unitBox));
             Assert.Equal(new[] { "OTHER-PC" }, Store.GetInstalls().Select(x => x.Machine).ToArray());
         }
+
+        [Fact]
+        public void RecordsKeepTheirTextAndAnUnreadableDownloadListIsKept()
+        {
+            MainMenu menu = App.Start("teacher", "teacher");
+            PCBuild build = (PCBuild)menu.units[0].builds[0];
+            // A plus, an ampersand and a letter outside ASCII come back as they were saved.
+            string path = "/tmp/C++ & Ünits/Cells.exe";
+            Machine.InsertUnit(build, "Installed", Machine.machine, path);
+            Assert.Equal(path, Store.GetInstalls().Single().installPath);
+
+            // A download list that can't be read is not replaced by the one new download.
+            App.Service("/kvstore/alldownloads", "value=not+a+list");
+            Machine.InsertUnit(build, "Downloaded", "OTHER-PC", "");
+            Assert.Null(Machine.GetDownloads());
+        }
+
+        /// <summary>A unit without an Age Group shows "Not Found" in its listing and, once downloaded, in its library row.</summary>
+        [Fact]
+        public void MissingCategoryShowsAsNotFound()
+        {
+            MainMenu menu = App.StartSubscribed();
+            menu.units[3].categories.RemoveAll(c => c.Type == "Age Group");
+            App.Select(menu, "Volcanoes");
+            App.Ui(() =>
+            {
+                Assert.Equal("Not Found", menu.storeManager.Age.Text);
+                typeof(MainMenu).GetMethod("Action1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { menu.storeManager.Action1, System.EventArgs.Empty });
+            });
+            App.WaitFor(() => menu.processManager.ProcessBox.Items.Count == 0 && !menu.processManager.UnitThreadWorker.IsBusy);
+            Assert.Equal(new[] { "Volcanoes|Earth and Space Science|Geology|Not Found" }, App.Ui(() => App.Rows(menu.libManager.unitBox)));
+        }
+
     }
 }

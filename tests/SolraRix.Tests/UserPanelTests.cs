@@ -134,6 +134,10 @@ namespace SolraRix.Tests
                 Assert.False(Failed(panel));
                 Assert.Equal(new[] { "Water Cycle", "Cells" }, Rows(panel, "UnitList"));
                 Assert.Equal(new[] { "Water Cycle", "Cells" }, ServerPlan(menu, ServerTeacher(), 1).units.Select(u => u.Name));
+                // Sam's nodes move with the units, so his complete Cells node stays on Cells.
+                LessonPlan plan = ((TeacherInfo)Account.accInfo).lessons.Single(l => l.ID == 1);
+                Assert.Equal(new[] { "2:False", "0:True" }, plan.students.Single().GetStudentLesson(plan).nodes.Select(n => n.UnitID + ":" + n.Complete));
+
 
                 // Cells stays selected after the move, so Up puts it back.
                 Click(panel, "UnitUp");
