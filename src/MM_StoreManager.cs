@@ -605,9 +605,9 @@ namespace SolraRix
                         SetVisibleButtons(updatedUnit.Name,true, false, false, false);
                     }
                     // The row leaves the library only when the whole unit, not just this build, is
-                    // back to not downloaded. From the store page, the library's list is the one
-                    // searched and edited.
-                    ListViewItem lvi = isStore ? mainMenu.libManager.FindListItem(updatedUnit.Name) : FindListItem(updatedUnit.Name);
+                    // back to not downloaded. Both pages look the row up in the library's list, which is
+                    // the one edited.
+                    ListViewItem lvi = mainMenu.libManager.FindListItem(updatedUnit.Name);
                     if(lvi != null && updatedUnit.GetStatus() == "Not Downloaded"){
                         if(isStore)mainMenu.libManager.unitBox.Items.Remove(lvi);
                         else unitBox.Items.Remove(lvi);
@@ -623,7 +623,7 @@ namespace SolraRix
                             SetVisibleButtons(mainMenu.unitInfo.Name, true, false, true, true);
                     }
                     
-                    ListViewItem lvi = isStore ? mainMenu.libManager.FindListItem(updatedUnit.Name) : FindListItem(updatedUnit.Name);
+                    ListViewItem lvi = mainMenu.libManager.FindListItem(updatedUnit.Name);
                     // A unit that just became downloaded or installed gets a library row if it has
                     // none yet.
                     if(lvi == null){
@@ -640,7 +640,7 @@ namespace SolraRix
                     if(updatedUnit == mainMenu.unitInfo && updatedBuild == mainMenu.build){
                         SetVisibleButtons(updatedUnit.Name,false, true, true, false);
                     }
-                    ListViewItem lvi = isStore ? mainMenu.libManager.FindListItem(updatedUnit.Name) : FindListItem(updatedUnit.Name);
+                    ListViewItem lvi = mainMenu.libManager.FindListItem(updatedUnit.Name);
                     if(lvi == null){
                         lvi = new ListViewItem(updatedUnit.Name);
                         lvi.SubItems.Add(updatedUnit.GetCategory("Subject")?.Name ?? "Not Found");

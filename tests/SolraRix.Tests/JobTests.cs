@@ -271,10 +271,8 @@ namespace SolraRix.Tests
                 hold.Set();
             }
             Done(menu);
-
             Assert.Equal(new[] { 201, 202 }, Machine.GetDownloads().Select(d => d.BuildID).OrderBy(id => id));
         }
-
 
         /// <summary>
         /// A build of three files shows its progress up to 100%, and each file replaces an older, larger
